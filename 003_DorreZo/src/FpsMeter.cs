@@ -1,0 +1,37 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DorreZo {
+	public class FpsMeter : MonoBehaviour {
+		public float frequency = 0.1f;
+		Text text;
+		void Start() {
+			var canvas = gameObject.AddComponent<Canvas>();
+			canvas.renderMode = RenderMode.ScreenSpaceOverlay;
+			canvas.pixelPerfect = true;
+
+			text = gameObject.AddComponent<Text>();
+			text.font = Resources.GetBuiltinResource(typeof(Font), "Arial.ttf") as Font;
+
+			StartCoroutine("FPS");
+		}
+
+		readonly float[] history = new float[1024];
+		IEnumerator FPS() {
+			// Built once with the starting value, so changing frequency later has no effect on the
+			// interval.
+			var t10 = new WaitForSeconds(frequency);
+			while (true) {
+				int frameStart = Time.frameCount;
+				float timeStart = Time.realtimeSinceStartup;
+				yield return t10;
+				// Real time, not scaled game time, so the readout stays correct when
+				// Time.timeScale changes. Example: 6 frames in 0.1 s reads 60 FPS.
+				float time = Time.realtimeSinceStartup - timeStart;
+				int frames = Time.frameCount - frameStart;
+				text.text = Mathf.Round((float)frames / time * 100f) / 100f + " FPS";
+			}
+		}
+	}
+}

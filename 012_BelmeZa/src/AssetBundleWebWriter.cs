@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+using BelmeZa.ObreVik;
+using Directory = BelmeZa.ObreVik.IO.Directory;
+using File = BelmeZa.ObreVik.IO.File;
+using UnityEngine;
+
+namespace BelmeZa
+{
+	/// <summary>
+	/// Writer that touches no storage; every call does nothing.
+	/// </summary>
+	public class AssetBundleWebWriter : IAssetBundleWriter
+	{
+		public void WriteOnDisk(String filePath, byte[] bytes)
+		{
+		
+		}
+
+		public void Move(string aFilePath, string aDestinationPath)
+		{
+		}
+
+		public void Delete(string aFilePath)
+		{
+		}
+	}
+}

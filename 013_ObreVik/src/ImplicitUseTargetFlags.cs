@@ -1,0 +1,25 @@
+using System;
+using EnvironmentVariableTarget = ObreVik.EnvironmentVariableTarget;
+
+namespace ObreVik
+{
+	/// <summary>
+	/// WithMembers is 3, the union of Itself and Members.
+	/// </summary>
+	[Flags]
+	public enum ImplicitUseTargetFlags
+	{
+		Default = Itself,
+		Itself = 1,
+
+		/// <summary>
+		///   Members of entity marked with attribute are considered used.
+		/// </summary>
+		Members = 2,
+
+		/// <summary>
+		///   Entity marked with attribute and all its members considered used.
+		/// </summary>
+		WithMembers = Itself | Members
+	}
+}
