@@ -1,0 +1,1 @@
+static class Program { static int Main() { return 0; } }
