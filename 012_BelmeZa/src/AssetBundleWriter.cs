@@ -1,8 +1,8 @@
 using System;
 using System.IO;
-using BelmeZa.ObreVik;
-using Directory = BelmeZa.ObreVik.IO.Directory;
-using File = BelmeZa.ObreVik.IO.File;
+using ObreVik;
+using Directory = ObreVik.IO.Directory;
+using File = ObreVik.IO.File;
 using UnityEngine;
 
 namespace BelmeZa

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Net;
 using System.Text.RegularExpressions;
+using JetBrains.Annotations;
 using ObreVik;
 using OptimizedSerialization;
 using UnityEngine;
@@ -908,7 +909,7 @@ namespace BelmeZa
 
 					if(!Application.isWebPlayer &&
 					   ObreVik.IO.File.Exists(tempFileName) &&
-					   MD5Hash.CompareHashToFile(pair.Value.m_MD5, tempFileName))
+					   MD5Hash.CompareHashToFile(pair.Value.m_SceneMD5, tempFileName))
 					{
 						continue;
 					}
@@ -1332,7 +1333,7 @@ namespace BelmeZa
 					string keyName = _resourcesInfos[data];
 					if(keyName.EndsWith(s_StreamedSceneTag))
 					{
-						keyName.Remove(keyName.Length - s_StreamedSceneTag.Length);
+						keyName = keyName.Remove(keyName.Length - s_StreamedSceneTag.Length);
 					}
 
 					BundleInfos bundle = _bundlesInfo[keyName];
@@ -1389,7 +1390,7 @@ namespace BelmeZa
 			foreach(KeyValuePair<string, BundleInfos> pair in a_UpdateContent.m_BundlesInfoToUpdate)
 			{
 				// Don't update assetBundle that have been downloaded to avoid a crash, we will have to restart the game to update these ones
-				if(!_bundlesInfo[pair.Key].Valid)
+				if(!_bundlesInfo.ContainsKey(pair.Key) || !_bundlesInfo[pair.Key].Valid)
 				{
 					// Update the BundleInfo and ResourceInfo
 					UpdateResourcesInfos(pair.Key, pair.Value);
@@ -1911,7 +1912,7 @@ namespace BelmeZa
 						using(BinaryReader reader = new BinaryReader(stream))
 						{
 							string hash = MD5Hash.GetHash(reader.ReadBytes((int)stream.Length));
-							if(hash == bundleInfo.m_MD5)
+							if(hash == bundleInfo.m_SceneMD5)
 							{
 								download = new WWW("file:///" + tempFileName);
 							}

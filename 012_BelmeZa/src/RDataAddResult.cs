@@ -1,0 +1,12 @@
+namespace BelmeZa
+{
+	/// <summary>
+	/// What RDataDictionary.AddValue did with an entry.
+	/// </summary>
+	public enum RDataAddResult
+	{
+		Added,
+		Updated,
+		ErrorAdding,
+	}
+}
