@@ -11,7 +11,7 @@ namespace ObreVik.Reflection
 	{
 		public static IEnumerable<Assembly> GetAssemblies()
 		{
-			return AppDomain.CurrentDomain.GetAssemblies();
+			return System.AppDomain.CurrentDomain.GetAssemblies();
 		}
 
 		public static Assembly GetCallingAssembly()

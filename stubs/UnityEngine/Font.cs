@@ -1,0 +1,7 @@
+// Engine stand-in (Unity): a font asset (no glyphs here).
+namespace UnityEngine
+{
+	public sealed class Font : Object
+	{
+	}
+}
