@@ -295,7 +295,7 @@ namespace BelmeZa
 				lValue += "..";
 			}
 			
-			return new IglooPath(aPath.Prefix, aPath.BasePath, aPath.Suffix + lValue);
+			return new IglooPath(aPath.Prefix, aPath.BasePath, Path.Combine(aPath.Suffix, lValue));
 		}
 		
 		public static IglooPath Folder(this IglooPath aPath)
