@@ -116,6 +116,7 @@ namespace UnityEngine
 			Input.Clear();
 			GUI.Clear();
 			Time.Clear();
+			SetScreen(1280, 720, 96f);
 			QuitRequested = false;
 		}
 
@@ -151,10 +152,10 @@ namespace UnityEngine
 
 		#region Messages and lifecycle
 
-		/// <summary>The most-derived method of that name (any visibility, walking base classes), or null.</summary>
-		internal static MethodInfo FindMessage(Type aType, string aName)
+		/// <summary>The most-derived method of that name and parameter count (any visibility, walking base classes), or null.</summary>
+		internal static MethodInfo FindMessage(Type aType, string aName, int aParameters = 0)
 		{
-			KeyValuePair<Type, string> lKey = new KeyValuePair<Type, string>(aType, aName);
+			KeyValuePair<Type, string> lKey = new KeyValuePair<Type, string>(aType, aName + "/" + aParameters);
 			MethodInfo lMethod;
 			if (!s_Messages.TryGetValue(lKey, out lMethod))
 			{
@@ -162,7 +163,7 @@ namespace UnityEngine
 				{
 					foreach (MethodInfo lCandidate in lType.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (lCandidate.Name == aName && lCandidate.GetParameters().Length <= 1 && !lCandidate.ContainsGenericParameters)
+						if (lCandidate.Name == aName && lCandidate.GetParameters().Length == aParameters && !lCandidate.ContainsGenericParameters)
 						{
 							lMethod = lCandidate;
 							break;
@@ -177,14 +178,14 @@ namespace UnityEngine
 		/// <summary>Calls the message if the behaviour has it; an exception is logged, as the engine does.</summary>
 		internal static void SendMessage(MonoBehaviour aTarget, string aName, params object[] aArgs)
 		{
-			MethodInfo lMethod = FindMessage(aTarget.GetType(), aName);
+			MethodInfo lMethod = FindMessage(aTarget.GetType(), aName, aArgs.Length);
 			if (lMethod == null)
 			{
 				return;
 			}
 			try
 			{
-				lMethod.Invoke(aTarget, lMethod.GetParameters().Length == aArgs.Length ? aArgs : null);
+				lMethod.Invoke(aTarget, aArgs);
 			}
 			catch (TargetInvocationException lError)
 			{
