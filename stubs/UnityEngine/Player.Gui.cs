@@ -57,7 +57,7 @@ namespace UnityEngine
 			s_GuiInputs.Add(new GuiInput { m_Type = EventType.MouseUp, m_Text = aText, m_Click = true });
 		}
 
-		/// <summary>Next frame: the control at this index of GuiControls is clicked.</summary>
+		/// <summary>Next frame: the Button or Toggle at this index of GuiControls is clicked.</summary>
 		public static void Click(int aIndex)
 		{
 			s_GuiInputs.Add(new GuiInput { m_Type = EventType.MouseUp, m_Index = aIndex, m_Click = true });
@@ -72,7 +72,7 @@ namespace UnityEngine
 			s_GuiInputs.Add(new GuiInput { m_Type = EventType.KeyDown, m_Text = aText, m_Value = aValue });
 		}
 
-		/// <summary>Next frame: the control at this index of GuiControls returns aValue.</summary>
+		/// <summary>Next frame: the Toggle, TextField or HorizontalSlider at this index of GuiControls returns aValue.</summary>
 		public static void SetValue(int aIndex, object aValue)
 		{
 			s_GuiInputs.Add(new GuiInput { m_Type = EventType.KeyDown, m_Index = aIndex, m_Value = aValue });
@@ -99,10 +99,8 @@ namespace UnityEngine
 			GuiInput lInput = s_GuiInput;
 			if (lInput != null && !lInput.m_Done && (lInput.m_Index >= 0 || lInput.m_Text != null))
 			{
-				bool lField = aKind == "Toggle" || aKind == "TextField" || aKind == "HorizontalSlider";
-				bool lHit = lInput.m_Index >= 0 ? lIndex == lInput.m_Index
-					: lInput.m_Click ? (aKind == "Button" || aKind == "Toggle") && aText == lInput.m_Text
-					: lField && (aText == lInput.m_Text || lInput.m_AfterLabel);
+				bool lKind = lInput.m_Click ? aKind == "Button" || aKind == "Toggle" : aKind == "Toggle" || aKind == "TextField" || aKind == "HorizontalSlider";
+				bool lHit = lKind && (lInput.m_Index >= 0 ? lIndex == lInput.m_Index : aText == lInput.m_Text || (!lInput.m_Click && lInput.m_AfterLabel));
 				if (lHit)
 				{
 					lInput.m_Done = true;

@@ -45,7 +45,8 @@ namespace UnityEngine
 		{
 		}
 
-		static Object Loaded(Object aAsset)
+		/// <summary>The first load of an asset runs its OnAfterDeserialize (bundles load through here too).</summary>
+		internal static Object Loaded(Object aAsset)
 		{
 			if (s_Loaded.Add(aAsset) && aAsset is ISerializationCallbackReceiver)
 			{
