@@ -189,7 +189,7 @@ public sealed class Debug
 			
 			// Attaches both appenders to the repository of this assembly. After this,
 			// pRepo.Configured is true.
-			BasicConfigurator.Configure(typeof(Debug).GetAssemblyExt(), pDebugAppender, pConsoleAppender);
+			BasicConfigurator.Configure(pRepo, pDebugAppender, pConsoleAppender);
 			s_Logger.Log(DECLARING_TYPE, Level.Info, "Using default log4net configuration.", null);
 		}
 	}
@@ -484,7 +484,7 @@ namespace BelmeZa
 		{
 			if (m_LogsConfiguration != null)
 			{
-				m_LogsConfiguration.Init();
+				Debug.LoadConfig(m_LogsConfiguration);
 			}
 		}
 	}

@@ -1,6 +1,5 @@
 using BelmeZa.Extension.Dotnet;
 using ObreVik;
-using ObreVik.Diagnostics;
 using log4net;
 using log4net.Appender;
 using log4net.Core;
@@ -129,7 +128,7 @@ namespace BelmeZa {
 
                 if (aLoggingEvent.LocationInformation.StackFrames is not null) {
                     int i = 0;
-                    foreach (ObreVik.Diagnostics.StackFrameItem lItem in aLoggingEvent.LocationInformation.StackFrames) {
+                    foreach (log4net.Core.StackFrameItem lItem in aLoggingEvent.LocationInformation.StackFrames) {
                         StackFrameItem lInfo = new StackFrameItem() {
                             ClassName  = lItem.ClassName,
                             MethodName = $"{lItem.Method.Name}({string.Join(", ", lItem.Method.Parameters)})",

@@ -39,7 +39,7 @@ namespace BelmeZa
         /// Passed to log4net as the stack boundary type it uses to find the calling location for
         /// each entry.
         /// </summary>
-        private static Type mThisType = typeof(InternalLogWrapper);
+        private static Type mThisType = typeof(DefaultLogWrapper);
 
         /// <summary>
         /// Every call goes through Logger.Log, and the logger itself decides whether the level is

@@ -32,7 +32,7 @@ namespace BelmeZa {
 				// Writes a notice line first, then falls back to the map's default renderer so the
 				// object still appears.
 				aWriter.WriteLine("{0} can't render an object of type {1}. Using default renderer instead:", GetType(), aObj.GetType());
-				aRendererMap.DefaultRenderer.RenderObject(aRendererMap, aObj, aWriter);
+				RendererMap.DefaultRenderer.RenderObject(aRendererMap, aObj, aWriter);
 			} else {
 				try {
 					DoRenderObject(aRendererMap, aObj, aWriter);

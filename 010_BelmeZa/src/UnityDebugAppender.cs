@@ -16,16 +16,16 @@ namespace BelmeZa {
             if (loggingEvent.Level <= Level.Info) {
                 // Only LogMessageWithContext messages carry a context; others log with null.
                 UnityEngine.Object lContext = loggingEvent.MessageObject is LogMessageWithContext lMessage ? lMessage.Context : null;
-                LogMessageUtils.CropAndLog(RenderLoggingEvent(loggingEvent), Debug.Log, lContext);
+                LogMessageUtils.CropAndLog(RenderLoggingEvent(loggingEvent), UnityEngine.Debug.Log, lContext);
             }
             else if (loggingEvent.Level <= Level.Warn) {
                 UnityEngine.Object lContext = loggingEvent.MessageObject is LogMessageWithContext lMessage ? lMessage.Context : null;
-                LogMessageUtils.CropAndLog(RenderLoggingEvent(loggingEvent), Debug.LogWarning, lContext);
+                LogMessageUtils.CropAndLog(RenderLoggingEvent(loggingEvent), UnityEngine.Debug.LogWarning, lContext);
 
             }
             else if (loggingEvent.Level <= Level.Log4Net_Debug) {
                 UnityEngine.Object lContext = loggingEvent.MessageObject is LogMessageWithContext lMessage ? lMessage.Context : null;
-                LogMessageUtils.CropAndLog(RenderLoggingEvent(loggingEvent), Debug.LogError, lContext);
+                LogMessageUtils.CropAndLog(RenderLoggingEvent(loggingEvent), UnityEngine.Debug.LogError, lContext);
             }
         }
     }

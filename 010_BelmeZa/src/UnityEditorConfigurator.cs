@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Reflection;
 
 using BelmeZa.Extension.Dotnet;
-using ObreVik.Dotnet;
 
 using log4net;
 using log4net.Config;
@@ -283,6 +282,7 @@ namespace BelmeZa
             // The name is computed once here, so the per-message check is a single substring
             // search.
             m_Log4NetAppenderTypeStr = m_Log4NetAppenderType.FullName;
+            UnityEngine.Application.logMessageReceived -= OnUnityEngineDebugLog;
             UnityEngine.Application.logMessageReceived += OnUnityEngineDebugLog;
         }
 
