@@ -1,3 +1,5 @@
+// The game defines LOG_ALL (as Unity's scripting symbols do); without it the calls to Debug.Log* and LogWrapper are compiled out.
+#define LOG_ALL
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -166,8 +168,8 @@ public class LoggingTests : IDisposable
 		Assert.Contains(lConsole, l => l.Contains("System.InvalidOperationException: eight"));
 
 		string lWhere = "|" + typeof(LoggingTests).FullName + "." + nameof(LogEveryFormBody) + "|";
-		string[] lLevels = { "Debug", "Debug", "Warn", "Warn", "Error", "Error", "Error", "Error" };
-		string[] lMessages = { "one", "two", "three", "four", "five", "six", "seven", "eight" };
+		string[] lLevels = { "Info", "Debug", "Debug", "Warn", "Warn", "Error", "Error", "Error", "Error" };
+		string[] lMessages = { "Using default log4net configuration.", "one", "two", "three", "four", "five", "six", "seven", "eight" };
 		List<string> lOwn = lEvents.Where(e => e.Contains(lWhere)).ToList();
 		Assert.Equal(lMessages.Select((m, i) => lLevels[i] + lWhere + m), lOwn);
 		Assert.Contains("Debug", lParts[1].Split(new[] { "#NAMES " }, StringSplitOptions.None)[1].Split(','));
@@ -319,8 +321,11 @@ public class LoggingTests : IDisposable
 			"cfg ERROR Quiet: quiet error"
 		}, Printed());
 
-		UnityEngine.Player.RegisterAsset("Logs/Config", lConfig);
-		UnityEngine.Resources.Load("Logs/Config");
+		for (int i = 0; i < 2; i++)
+		{
+			UnityEngine.Player.RegisterAsset("Logs/Config", lConfig);
+			UnityEngine.Resources.Load("Logs/Config");
+		}
 		UnityEngine.Debug.LogWarning("engine warning");
 
 		List<string> lLines = Printed();
