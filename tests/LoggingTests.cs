@@ -93,11 +93,12 @@ public class LoggingTests : IDisposable
 	/// Runs aBody in a new application domain, where nothing has used the global Debug yet, and
 	/// returns what it left under "out".
 	/// </summary>
-	private static string InFreshDomain(CrossAppDomainDelegate aBody)
+	private static string InFreshDomain(CrossAppDomainDelegate aBody, bool aFailing = false)
 	{
 		AppDomain lDomain = AppDomain.CreateDomain("fresh", null, AppDomain.CurrentDomain.SetupInformation);
 		try
 		{
+			lDomain.SetData("failing", aFailing);
 			lDomain.DoCallBack(aBody);
 			return (string)lDomain.GetData("out");
 		}
@@ -178,10 +179,14 @@ public class LoggingTests : IDisposable
 
 	#region Custom logs config
 	/// <summary>
-	/// What the emitted [LogsConfig] class's Initialize runs.
+	/// What the emitted [LogsConfig] class's Initialize runs; it throws when the domain is told "failing".
 	/// </summary>
 	public static void CustomSetup()
 	{
+		if ((bool)AppDomain.CurrentDomain.GetData("failing"))
+		{
+			throw new InvalidOperationException("broken logs config");
+		}
 		PatternLayout lLayout = new PatternLayout("custom %level %message");
 		UnityDebugAppender lAppender = new UnityDebugAppender { Layout = lLayout };
 		lAppender.ActivateOptions();
@@ -212,9 +217,14 @@ public class LoggingTests : IDisposable
 	}
 
 	[Fact]
-	public void ALogsConfigClassReplacesTheDefaultSetup()
+	public void ALogsConfigClassReplacesTheDefaultSetupUnlessItThrows()
 	{
 		Assert.Equal(new[] { "custom WARN hello" }, Lines(InFreshDomain(CustomConfigBody)));
+
+		List<string> lFallback = Lines(InFreshDomain(CustomConfigBody, true));
+		Assert.Equal(2, lFallback.Count);
+		Assert.EndsWith("INFO  Debug - Using default log4net configuration.", lFallback[0]);
+		Assert.EndsWith("WARN  Debug - hello", lFallback[1]);
 	}
 	#endregion
 
