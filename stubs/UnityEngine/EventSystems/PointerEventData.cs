@@ -1,0 +1,15 @@
+// Engine stand-in (Unity UI): the data of a pointer event.
+namespace UnityEngine.EventSystems
+{
+	/// <summary>
+	/// A pointer event at a screen position.
+	/// </summary>
+	public partial class PointerEventData : BaseEventData
+	{
+		public PointerEventData(EventSystem aEventSystem) : base(aEventSystem)
+		{
+		}
+
+		public Vector2 position { get; set; }
+	}
+}
