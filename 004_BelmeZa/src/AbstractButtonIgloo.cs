@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using BelmeZa.Extension.Dotnet;
 
 namespace BelmeZa
 {
@@ -32,7 +33,7 @@ namespace BelmeZa
         #region Member 
 
         [SerializeField]
-        private UGUITransitionState m_TransitionOverride = UGUITransitionState.Color;
+        private UGUITransitionState m_TransitionOverride = UGUITransitionState.ColorTint;
         [SerializeField]
         private Boolean m_TransitionOverridden;
         /// <summary>
@@ -381,16 +382,16 @@ namespace BelmeZa
             // visual change.
             switch (m_TransitionOverride)
             {
-                case UGUITransitionState.Color:
+                case UGUITransitionState.ColorTint:
                     StartColorTween(tintColor * colors.colorMultiplier, aInstant);
                     break;
-                case UGUITransitionState.Swap:
+                case UGUITransitionState.SpriteSwap:
                     DoSpriteSwap(transitionSprite);
                     break;
                 case UGUITransitionState.Animation:
                     TriggerAnimation(triggerName);
                     break;
-                case UGUITransitionState.ColorAndSwap:
+                case UGUITransitionState.SpriteSwapAndColor:
                     StartColorTween(tintColor * colors.colorMultiplier, aInstant);
                     DoSpriteSwap(transitionSprite);
                     break;
@@ -445,9 +446,9 @@ namespace BelmeZa
         /// </summary>
         public void OnBeforeSerialize()
         {
-            if (m_TransitionOverride != UGUITransitionState.ColorAndSwap)
+            if (m_TransitionOverride != UGUITransitionState.SpriteSwapAndColor)
             {
-                base.transition = m_TransitionOverride;
+                base.transition = (Transition) m_TransitionOverride;
             }
             m_TransitionOverridden = true;
         }
@@ -460,7 +461,7 @@ namespace BelmeZa
         {
             if (base.transition != Transition.ColorTint && !m_TransitionOverridden)
             {
-                m_TransitionOverride = base.transition;
+                m_TransitionOverride = (UGUITransitionState) base.transition;
             }
         }
 

@@ -1,4 +1,3 @@
-using BelmeZa.Debug;
 using UnityEngine;
 using UnityEngine.UI;
 

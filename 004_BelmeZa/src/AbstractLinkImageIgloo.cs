@@ -114,7 +114,7 @@ namespace BelmeZa
 
         private bool HasSpriteSwap()
         {
-            return transition == UGUITransitionState.SpriteSwap || transition == UGUITransitionState.ColorSpriteSwap;
+            return transition == UGUITransitionState.SpriteSwap || transition == UGUITransitionState.SpriteSwapAndColor;
         }
 
         protected override void ReleaseControllers()
@@ -226,7 +226,7 @@ namespace BelmeZa
                     TriggerAnimation(triggerName);
                     break;
 
-                case UGUITransitionState.ColorSpriteSwap:
+                case UGUITransitionState.SpriteSwapAndColor:
                     StartColorTween(tintColor * this.colors.colorMultiplier, aInstant);
                     DoSpriteSwap(transitionSprite);
                     break;

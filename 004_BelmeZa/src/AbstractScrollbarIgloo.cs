@@ -11,7 +11,7 @@ namespace BelmeZa
     /// Scrollbar that loads highlight, pressed and disabled sprites from an atlas and reports every
     /// state change through StateUpdated, so linked images can follow it.
     /// </summary>
-    public abstract class AbstractScrollbarIgloo<T> : Scrollbar, ISpriteSelectableOverride
+    public abstract class AbstractScrollbarIgloo<T> : Scrollbar, ISpriteSelectableOverride, ISelectable
         where T : UnityEngine.Object, IAtlasIgloo
     {
         private static InternalLogWrapper m_Logger;

@@ -10,7 +10,7 @@ namespace BelmeZa
     /// Slider that loads highlight, pressed and disabled sprites from an atlas and reports every
     /// state change through StateUpdated, so linked images can follow it.
     /// </summary>
-    public abstract class AbstractSliderIgloo<T> : Slider, ISpriteSelectableOverride
+    public abstract class AbstractSliderIgloo<T> : Slider, ISpriteSelectableOverride, ISelectable
         where T : UnityEngine.Object, IAtlasIgloo
     {
         private static InternalLogWrapper m_Logger;

@@ -1,7 +1,5 @@
-using BelmeZa.Debug;
 using BelmeZa.Extension.Dotnet;
 using BelmeZa.Extension.Unity;
-using BelmeZa.Log4Net;
 using BelmeZa.ScreenResolution;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using BelmeZa.Debug;
 using BelmeZa.Extension.Dotnet;
 using BelmeZa.ScreenResolution;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using BelmeZa.Extension.Dotnet;
-using BelmeZa.Logging;
 using UnityEngine;
 
 namespace BelmeZa
