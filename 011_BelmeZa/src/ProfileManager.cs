@@ -28,8 +28,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour
 	public int		m_SaveVersion       = 1;
 
 	/// <summary>
-	/// Profile folders are listed from the persistent data path plus this folder name. User data
-	/// paths use "/User/" instead.
+	/// Stands for the current user's folder name in user data paths.
 	/// </summary>
 	public const string	REPERTORY_USER			= @"@CurUser";
 	public const string	EXTENSION_COPY_SAVE		= @"CopySave";
@@ -259,8 +258,6 @@ public class ProfileManager : UnityEngine.MonoBehaviour
 				m_CurrentUser = string.Empty;
 			}
 
-		    // The folder deleted here is under "/User/", while LoadProfileList scans the
-		    // "@CurUser" folder.
 		    var dir = m_PersistentUser + aProfileName;
 			if (ObreVik.IO.Directory.Exists(dir))
 			{
@@ -295,9 +292,9 @@ public class ProfileManager : UnityEngine.MonoBehaviour
 		// We never want to have local openfilepath in webplayer even if it's a dev build.
 		if (UPaths.isWebPlayer) return;
 
-		if (ObreVik.IO.Directory.Exists(UPaths.persistentDataPath + REPERTORY_USER))
+		if (ObreVik.IO.Directory.Exists(m_PersistentUser))
 		{
-			string[] pArrayPath = ObreVik.IO.Directory.GetDirectories(UPaths.persistentDataPath + REPERTORY_USER);
+			string[] pArrayPath = ObreVik.IO.Directory.GetDirectories(m_PersistentUser);
 
 			foreach (var pPath in pArrayPath)
 			{

@@ -332,7 +332,7 @@ public class ReadWriteData : ISaveLoadMethods
 										  ProfileManager.Instance.m_ExtensionFile);
 
 		// we duplicate file for security copy reasons
-		if (ObreVik.IO.File.Exists(nNewPath))
+		if (ObreVik.IO.File.Exists(aPath))
 		{
 			ObreVik.IO.File.Delete(nNewPath);
 			ObreVik.IO.File.Copy(aPath, nNewPath, false);

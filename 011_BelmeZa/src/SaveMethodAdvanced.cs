@@ -27,12 +27,11 @@ namespace BelmeZa
         }
 
         /// <summary>
-        /// Register already added the suffix to m_File, and Unregister(string, ...) adds it once
-        /// more, so the key built here ends in "_Ad_Ad".
+        /// Register already added the suffix to m_File, so the key is m_Path + m_File as registered.
         /// </summary>
         public void Unregister(RegistrationInfo aInfoRegistration)
         {
-            Unregister(aInfoRegistration.m_Path, aInfoRegistration.m_File + SUFFIX_ADVANCED, aInfoRegistration.m_ManagerId, aInfoRegistration.m_UserFolder);
+            UnregisterDic(aInfoRegistration.m_UserFolder ? m_DicDatasUser : m_DicDatasGlobal, aInfoRegistration.m_Path + aInfoRegistration.m_File, aInfoRegistration.m_ManagerId);
         }
 
         public ELoadResult LoadDataFromFile(string aPath, string aNameFile, bool aUserFile)

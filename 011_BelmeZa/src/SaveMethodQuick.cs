@@ -13,7 +13,7 @@ namespace BelmeZa
         const string PATH_FOLDER_BASE = "/";
         const string NAME_MANAGER_DEFAULT = "QuickManagerId";
 
-        public void Register(string aNameFile, Action<BinaryReader, int> aLoad, Action<BinaryWriter> aSave, Action aReset, int aVersion, bool aUserfolder, bool aCloudBackup)
+        public void Register(string aNameFile, Action<BinaryReader, int> aLoad, Action<BinaryWriter> aSave, Action aReset, int aVersion, bool aUserfolder = false, bool aCloudBackup = false)
         {
             string lNameFile = aNameFile + SUFFIX_QUICK;
             // The stored RegistrationInfo keeps the file name without the suffix. Only the
@@ -25,13 +25,13 @@ namespace BelmeZa
             RegisterDic(aUserfolder ? m_DicDatasUser : m_DicDatasGlobal, PATH_FOLDER_BASE + lNameFile, lInfoRegistration);
         }
 
-        public void Unregister(string aNameFile, bool aUserOnly)
+        public void Unregister(string aNameFile, bool aUserOnly = false)
         {
             string lNameFile = aNameFile + SUFFIX_QUICK;
             UnregisterDic(aUserOnly ? m_DicDatasUser : m_DicDatasGlobal, PATH_FOLDER_BASE + lNameFile, NAME_MANAGER_DEFAULT);
         }
 
-        public ELoadResult LoadDataFromFile(string aNameFile, bool aUserFile)
+        public ELoadResult LoadDataFromFile(string aNameFile, bool aUserFile = false)
         {
             string lNameFile = aNameFile + SUFFIX_QUICK;
             string aKey = PATH_FOLDER_BASE + lNameFile;
@@ -65,7 +65,7 @@ namespace BelmeZa
         /// <param name="aUserFile">
         /// True to save in user folder.
         /// </param>
-        public ESaveResult SaveDataToFile(string aNameFile, bool aUserFile)
+        public ESaveResult SaveDataToFile(string aNameFile, bool aUserFile = false)
         {
             string lNameFile = aNameFile + SUFFIX_QUICK;
             string aKey = PATH_FOLDER_BASE + lNameFile;
