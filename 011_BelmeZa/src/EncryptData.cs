@@ -13,6 +13,9 @@ namespace BelmeZa
 	{
 		#region Constants
 		private const string PASS_PHRASE = @"BelmeZa.SaveFile.v1";
+		/// <summary>
+		/// The IV size, which is also the AES block size: a file is the IV then whole blocks.
+		/// </summary>
 		private const int IV_SIZE = 16;
 		#endregion
 
@@ -46,9 +49,9 @@ namespace BelmeZa
 		{
 			byte[] lData = ReadToEnd(aSource);
 
-			if (lData.Length < IV_SIZE)
+			if (lData.Length < IV_SIZE * 2 || lData.Length % IV_SIZE != 0)
 			{
-				throw new InvalidDataException("Encrypted data too short");
+				throw new InvalidDataException("Encrypted data of a bad length: " + lData.Length);
 			}
 
 			byte[] lIV = new byte[IV_SIZE];
