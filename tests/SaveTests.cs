@@ -199,7 +199,7 @@ public class SaveTests : IDisposable
 
 			// A file that doesn't decrypt, and one that decrypts to a truncated dictionary.
 			string lFile = Path.Combine(m_Root, "Broken_Qu.svg");
-			File.WriteAllBytes(lFile, new byte[40]);
+			File.WriteAllBytes(lFile, new byte[48]);
 			Assert.Equal(ELoadResult.ReadFileError, lQuick.LoadDataFromFile("Broken"));
 			File.WriteAllBytes(lFile, Encrypt(new byte[] { 2, 0, 0, 0, 1 }));
 			Assert.Equal(ELoadResult.ReadFileError, lQuick.LoadDataFromFile("Broken"));
