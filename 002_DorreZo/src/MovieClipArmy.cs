@@ -27,10 +27,9 @@ namespace DorreZo
 			// and z -25..25.
 			transform.position = new Vector3( 50f, 0.0f, -30f );
 
-			// Skin and animation counts come only from armature 0, while clips are created with
-			// skeletonId; random picks assume that armature has at least as many.
-			numSkins = asset.library.skeletons.armatures[0].skins.Length;
-			numAnims = asset.library.skeletons.armatures[0].anims.Length;
+			// Skin and animation counts come from armature skeletonId, which the clips are created with.
+			numSkins = asset.library.skeletons.armatures[skeletonId].skins.Length;
+			numAnims = asset.library.skeletons.armatures[skeletonId].anims.Length;
 
 			this.rand = new Random( );
 

@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using BelmeZa;
+using DorreZo;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The 002/003 demo and debug components on the MovieClip runtime stand-in, with a small library built
+/// here as a game's MovieClip asset holds it.
+/// </summary>
+public class MovieClipTests
+{
+	#region A game's MovieClip asset
+
+	static MCTextureAtlas Atlas(params string[] aRegions)
+	{
+		return new MCTextureAtlas { lookup = aRegions.Select((x, i) => new { x, i }).ToDictionary(p => p.x, p => (ushort)p.i) };
+	}
+
+	static MCDisplayData[] Show(params string[] aRegions)
+	{
+		return aRegions.Select(x => new MCDisplayData { name = x, width = 32, height = 16, pivot = new Vector2(16, 8) }).ToArray();
+	}
+
+	static MCAnimationData Anim(string aName, int aFrames, params MCFrameEventData[] aEvents)
+	{
+		return new MCAnimationData { name = aName, duration = aFrames, timelines = new MCTimelineData[0], events = aEvents };
+	}
+
+	/// <summary>
+	/// Armature 0 "jack": root > body > head_01, arm_r_01, clothes; two skins; the six animations
+	/// DragonBoyController names, "stand" moving the body and changing clothes at frame 6 (0.25 s), with
+	/// an event "step" there. Armature 1 "ray": one bone, one skin, one animation.
+	/// </summary>
+	static MovieClipAsset Asset()
+	{
+		var lStand = Anim("stand", 12, new MCFrameEventData { frame = 6, name = "step" });
+		lStand.timelines = new[]
+		{
+			null,
+			new MCTimelineData { frames = new[] { new MCFrameData { duration = 12 }, new MCFrameData { y = 12 } } },
+			null,
+			null,
+			new MCTimelineData { frames = new[] { new MCFrameData { duration = 6 }, new MCFrameData { duration = 6, displayIndex = 1 } } }
+		};
+		var lJack = new MCArmatureData
+		{
+			name = "jack",
+			bones = new[]
+			{
+				new MCBoneData { name = "root", displayIndex = -1 },
+				new MCBoneData { name = "body", parentId = 0, y = 100 },
+				new MCBoneData { name = "head_01", parentId = 1, y = 150 },
+				new MCBoneData { name = "arm_r_01", parentId = 1, x = 40, y = 120, skewX = 90, skewY = 90 },
+				new MCBoneData { name = "clothes", parentId = 1, y = 90 }
+			},
+			skins = new[]
+			{
+				new MCSkinData { name = "jack", displays = new[] { Show(), Show("jack/body"), Show("jack/head_01"), Show("jack/arm_r_01"), Show("parts/clothes1", "parts/clothes2") } },
+				new MCSkinData { name = "ray head", displays = new[] { Show(), Show("jack/body"), Show("ray/head_01"), Show("jack/arm_r_01"), Show("parts/clothes3") } }
+			},
+			anims = new[] { lStand, Anim("walk", 24), Anim("squat", 6), Anim("jump", 12), Anim("fall", 12), Anim("fallEnd", 6) }
+		};
+		var lRay = new MCArmatureData
+		{
+			name = "ray",
+			bones = new[] { new MCBoneData { name = "root" } },
+			skins = new[] { new MCSkinData { name = "ray", displays = new[] { Show("ray/head_01") } } },
+			anims = new[] { Anim("idle", 24) }
+		};
+		var lAsset = ScriptableObject.CreateInstance<MovieClipAsset>();
+		lAsset.library = new MovieClipLibrary
+		{
+			atlas = Atlas("jack/body", "jack/head_01", "jack/arm_r_01", "ray/head_01", "ray/arm_r_01", "parts/clothes1", "parts/clothes2", "parts/clothes3", "parts/clothes4"),
+			skeletons = new MCSkeletonData { armatures = new[] { lJack, lRay } }
+		};
+		return lAsset;
+	}
+
+	/// <summary>A fresh scene holding a "jack" clip playing aAnim, with the given components beside it.</summary>
+	static RuntimeMovieClip Clip(byte aAnim, params Type[] aComponents)
+	{
+		Player.Reset();
+		var lObject = new GameObject("jack");
+		var lClip = lObject.AddComponent<RuntimeMovieClip>();
+		lClip.Init(Asset().library, 0, 0, aAnim, false, false, float.NaN, -1, true);
+		foreach (Type lType in aComponents)
+		{
+			lObject.AddComponent(lType);
+		}
+		return lClip;
+	}
+
+	static T Field<T>(object aObject, string aName)
+	{
+		return (T)aObject.GetType().GetField(aName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(aObject);
+	}
+
+	static void RunFor(float aSeconds)
+	{
+		float lEnd = Time.time + aSeconds;
+		Player.RunUntil(() => Time.time >= lEnd - 1e-4f);
+	}
+
+	#endregion
+
+	[Fact]
+	public void ArmySpawnsClipsOfItsArmatureAndItsRigMovesWithTheKeys()
+	{
+		Player.Reset();
+		var lArmy = new GameObject("army").AddComponent<MovieClipArmy>();
+		lArmy.asset = Asset();
+		lArmy.count = 20;
+		lArmy.skeletonId = 1;
+		Player.Run(2);
+
+		var lSystem = SmartSingleton<MovieClipSystem>.instance;
+		for (int i = 0; i < 20; i++)
+		{
+			var lClip = lSystem.GetMovieClip(i);
+			Assert.Equal("ray", lClip.skeletonName);
+			Assert.True(lClip.isCreated);
+			Assert.InRange(lClip.timeScale, 0f, 2f);
+		}
+
+		Player.PressKey(KeyCode.D);
+		Player.Frame();
+		Assert.Equal(50f + Time.deltaTime * 5f, lArmy.transform.position.x, 3);
+		Player.PressKey(KeyCode.LeftShift);
+		Player.Frame();
+		Assert.Equal(50f + Time.deltaTime * 55f, lArmy.transform.position.x, 3);
+	}
+
+	[Fact]
+	public void DragonBoyPlaysStandLogsStartedAndStepsEveryHalfSecond()
+	{
+		var lLog = new List<string>();
+		Application.LogCallback lListener = (aCondition, aStack, aType) => lLog.Add(aCondition);
+		Application.logMessageReceived += lListener;
+		try
+		{
+			var lClip = Clip(3, typeof(DragonBoyController));
+			Player.Frame();
+			var lSystem = SmartSingleton<MovieClipSystem>.instance;
+			Assert.Equal(0, lSystem.GetState(lClip.skeletonId).animId);
+			Assert.Contains(lLog, x => x.Contains("STARTED"));
+
+			RunFor(0.5f);
+			Assert.Equal(1, lSystem.GetState(lClip.skeletonId).animId);
+			RunFor(0.5f);
+			Assert.Equal(2, lSystem.GetState(lClip.skeletonId).animId);
+		}
+		finally
+		{
+			Application.logMessageReceived -= lListener;
+		}
+	}
+
+	[Fact]
+	public void CustomControllerReadsBothAtlasesAndTogglesEveryTwoSeconds()
+	{
+		var lController = Clip(0).gameObject.AddComponent<CustomController>();
+		lController.asset = ScriptableObject.CreateInstance<MovieClipAsset>();
+		lController.asset.library = new MovieClipLibrary { atlas = Atlas("a", "b", "c", "d", "e", "ray/arm_r_01", "ray/head_01") };
+		Player.Frame();
+
+		Assert.Equal(new byte[] { 2, 3 }, Field<byte[]>(lController, "boneIds"));
+		Assert.Equal(new ushort[,] { { 1, 6 }, { 2, 5 } }, Field<ushort[,]>(lController, "regionIds"));
+		Assert.Equal(0, Field<byte>(lController, "id"));
+		RunFor(2f);
+		Assert.Equal(1, Field<byte>(lController, "id"));
+		RunFor(2f);
+		Assert.Equal(0, Field<byte>(lController, "id"));
+	}
+
+	[Fact]
+	public void ShowBonesDebugDrawsEachBoneAndALineToItsParent()
+	{
+		var lClip = Clip(0, typeof(MovieClipShowBonesDebug));
+		lClip.transform.position = new Vector3(1, 2, 0);
+		Player.Run(2);
+
+		var lShapes = Player.DrawGizmos();
+		var lSpheres = lShapes.Where(x => !x.isLine).ToList();
+		var lLines = lShapes.Where(x => x.isLine).ToList();
+		Assert.Equal(5, lSpheres.Count);
+		Assert.Equal(new Vector3(1, 2, 0), lSpheres[0].from);
+		Assert.Equal(-1.5f, lSpheres[2].from.y - lSpheres[1].from.y, 3);
+		Assert.Equal(new[] { 1, 0, 2, 1, 3, 1, 4, 1 }.Select(i => lSpheres[i].from), lLines.SelectMany(x => new[] { x.from, x.to }));
+	}
+}
