@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using BelmeZa;
 using DorreZo;
 using UnityEngine;
@@ -190,5 +191,38 @@ public class MovieClipTests
 		Assert.Equal(new Vector3(1, 2, 0), lSpheres[0].from);
 		Assert.Equal(-1.5f, lSpheres[2].from.y - lSpheres[1].from.y, 3);
 		Assert.Equal(new[] { 1, 0, 2, 1, 3, 1, 4, 1 }.Select(i => lSpheres[i].from), lLines.SelectMany(x => new[] { x.from, x.to }));
+	}
+
+	[Fact]
+	public void DebugEventsShowsTheClipsLastEvents()
+	{
+		Clip(0, typeof(MovieClipArmy).Assembly.GetType("DorreZo.MovieClipDebugEvents"));
+		RunFor(2.3f);
+
+		var lShown = Player.GuiControls.Select(x => Regex.Match(x.Text, "^<color=grey><size=10> *[0-9]+:</size></color> <color=([a-z]+)>([A-Za-z]+)</color>$"));
+		var lLoop = new[] { "silver step", "lightblue LoopCompleted" };
+		Assert.Equal(new[] { "lightblue Started" }.Concat(Enumerable.Repeat(lLoop, 4).SelectMany(x => x)).Concat(new[] { "silver step" }), lShown.Select(x => x.Groups[1] + " " + x.Groups[2]));
+	}
+
+	[Fact]
+	public void DebugInfoListsTheSlotsAndItsPanelShowsTheSelectedOne()
+	{
+		var lClip = Clip(0, typeof(MovieClipDebugInfo));
+		RunFor(0.3f);
+		var lRows = Player.GuiControls.Where(x => x.Text.StartsWith("       ")).Select(x => Regex.Split(x.Text.Trim(), " +")).ToList();
+		Assert.Equal(new[] { "root", "body", "head_01", "arm_r_01", "clothes" }, lRows.Select(x => x[0]));
+		Assert.Equal(new[] { "1", "1", "1", "0", "500" }, lRows[4].Skip(1).Take(5));
+
+		Rect lHead = Player.GuiControls.First(x => x.Text.StartsWith("       head_01 ")).Rect;
+		Player.MoveMouse(lHead.center);
+		Player.MouseDown(lHead.center);
+		Player.Frame();
+		Player.MoveMouse(new Vector2(-1, -1));
+		Player.Frame();
+		var lPanel = Player.GuiControls.Select(x => x.Text).ToList();
+		Assert.Contains("Name:      head_01", lPanel);
+		Assert.Contains("Visual:    jack/head_01", lPanel);
+		Assert.Contains("Vertices:  4", lPanel);
+		Assert.Contains("Dimension:   32   16", lPanel);
 	}
 }
