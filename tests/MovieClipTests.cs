@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using BelmeZa;
 using DorreZo;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -224,5 +225,22 @@ public class MovieClipTests
 		Assert.Contains("Visual:    jack/head_01", lPanel);
 		Assert.Contains("Vertices:  4", lPanel);
 		Assert.Contains("Dimension:   32   16", lPanel);
+	}
+
+	[Fact]
+	public void FpsMeterWritesTheFrameRateEveryPeriod()
+	{
+		Player.Reset();
+		var lMeter = new GameObject("fps").AddComponent<FpsMeter>();
+		lMeter.frequency = 0.2f;
+		Player.Run(10);
+		var lText = lMeter.GetComponent<Text>();
+		Assert.Equal(RenderMode.ScreenSpaceOverlay, lMeter.GetComponent<Canvas>().renderMode);
+		Assert.NotNull(lText.font);
+		Assert.True(string.IsNullOrEmpty(lText.text));
+
+		Player.Frame();
+		Assert.Matches("^[0-9]+([.,][0-9]{1,2})? FPS$", lText.text);
+		Assert.True(float.Parse(lText.text.Split(' ')[0].Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture) > 0);
 	}
 }
