@@ -208,7 +208,7 @@ public class MovieClipTests
 	[Fact]
 	public void DebugInfoListsTheSlotsAndItsPanelShowsTheSelectedOne()
 	{
-		var lClip = Clip(0, typeof(MovieClipDebugInfo));
+		Clip(0, typeof(MovieClipDebugInfo));
 		RunFor(0.3f);
 		var lRows = Player.GuiControls.Where(x => x.Text.StartsWith("       ")).Select(x => Regex.Split(x.Text.Trim(), " +")).ToList();
 		Assert.Equal(new[] { "root", "body", "head_01", "arm_r_01", "clothes" }, lRows.Select(x => x[0]));
