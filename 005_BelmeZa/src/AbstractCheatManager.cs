@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using BelmeZa.Extension.Dotnet;
-using BelmeZa.Unity.Utils.Extensions;
+using BelmeZa.CommonInterface.Common;
 using ObreVik;
 using UnityEngine;
 using UnityEngine.UI;

@@ -276,7 +276,7 @@ namespace BelmeZa
 
       var lMethodParams  = aMethodCheat.IsPropertyCheat ? null : aMethodCheat.m_Set.GetParameters() ;
       var lParamValueArr = aMethodCheat.m_ParameterValue;
-      if(aMethodCheat.IsPropertyCheat && lParamValueArr == null)
+      if(aMethodCheat.IsPropertyCheat && lParamValueArr[0] == null)
       {
         // A property cheat first shows the current getter value, read once when no value is stored
         // yet.
