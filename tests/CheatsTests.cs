@@ -179,7 +179,9 @@ public class CheatsTests : IDisposable
 		CheatKeyboard lNum = CheatControllerInput.s_NumKeyboard;
 		List<string> lResults = new List<string>();
 
-		// Starts on "5"; [3][0] is the point, hidden (and skipped) unless floats are allowed.
+		// Starts on "5". Without floats the point ([3][0]) is skipped: left of "0" is Enter, giving
+		// "4". With floats: point and "0" give "4.0", which the validator refuses; after Backspace
+		// Enter gives "4.".
 		lNum.AllowFloatingPoint = false;
 		lNum.RequestInput(lResults.Add, null, "4");
 		Press(D, D, L);
