@@ -1,0 +1,40 @@
+namespace BelmeZa
+{
+    /// <summary>
+    /// Holds the loader every RData loads through; with none registered, RData loads from Resources.
+    /// </summary>
+    public static class Data
+    {
+        private static IDataLoader s_Loader;
+
+        /// <summary>
+        /// The registered loader, or null.
+        /// </summary>
+        internal static IDataLoader Loader
+        {
+            get
+            {
+                return s_Loader;
+            }
+        }
+
+        /// <summary>
+        /// Makes aLoader the loader of every RData; the last registered one is used.
+        /// </summary>
+        public static void RegisterDataLoader(IDataLoader aLoader)
+        {
+            s_Loader = aLoader;
+        }
+
+        /// <summary>
+        /// Removes aLoader if it is the registered one.
+        /// </summary>
+        public static void UnRegisterDataLoader(IDataLoader aLoader)
+        {
+            if (s_Loader == aLoader)
+            {
+                s_Loader = null;
+            }
+        }
+    }
+}
