@@ -17,6 +17,7 @@ static class Program
 	static readonly string[] s_Managers =
 	{
 		"BelmeZa.LogsInitializationManager, Assembly-CSharp",
+		"BelmeZa.ProfileManager, Assembly-CSharp",
 	};
 
 	static int Main()
