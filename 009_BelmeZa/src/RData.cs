@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.IO;
 using ObreVik.Reflection;
+using OptimizedSerialization;
 using UnityEngine;
 
 namespace BelmeZa
@@ -8,10 +10,10 @@ namespace BelmeZa
     /// <summary>
     /// Serialized reference to an asset, found by its Resources path or inside an asset bundle, and
     /// loaded through the loader registered with Data. Two references to the same asset (same GUID)
-    /// are equal.
+    /// are equal. Asset bundle manifests and indexes store it through IOptzSerializable.
     /// </summary>
     [Serializable]
-    public class RData
+    public class RData : IOptzSerializable
     {
         [SerializeField]
         private string m_GUID = string.Empty;
@@ -187,6 +189,32 @@ namespace BelmeZa
             Coroutine<UnityEngine.Object> _Routine = aHost.StartCoroutine<UnityEngine.Object>(aLoader.LoadResources(this));
             yield return _Routine.coroutine;
             m_Target = _Routine.Value;
+        }
+        #endregion
+
+        #region Serialization
+        /// <summary>
+        /// Layout version 0: GUID, name, Resources path, bundle name, type name.
+        /// </summary>
+        public int CurVersion { get { return 0; } }
+
+        IOptzSerializable IOptzSerializable.ReadBinary(BinaryReader aInput, int aVersion)
+        {
+            OptzSerializer<string>.Read(aInput, ref m_GUID);
+            OptzSerializer<string>.Read(aInput, ref m_Name);
+            OptzSerializer<string>.Read(aInput, ref m_ResourcesName);
+            OptzSerializer<string>.Read(aInput, ref m_AssetBundleName);
+            OptzSerializer<string>.Read(aInput, ref m_TypeName);
+            return this;
+        }
+
+        void IOptzSerializable.WriteBinary(BinaryWriter aOutput)
+        {
+            OptzSerializer<string>.Write(aOutput, m_GUID);
+            OptzSerializer<string>.Write(aOutput, m_Name);
+            OptzSerializer<string>.Write(aOutput, m_ResourcesName);
+            OptzSerializer<string>.Write(aOutput, m_AssetBundleName);
+            OptzSerializer<string>.Write(aOutput, m_TypeName);
         }
         #endregion
     }
