@@ -723,11 +723,11 @@ namespace BelmeZa
 			m_Request = new InternalWebClient();
 
 			// Download the assetBundle config file
-			m_Request.DownloadDataAsync(new Uri(configFile));
 			m_Request.DownloadDataCompleted += (object aSender, DownloadDataCompletedEventArgs aArgs) =>
 			{
 				m_CurrentAsyncCompletedEventArgs = aArgs;
 			};
+			m_Request.DownloadDataAsync(new Uri(configFile));
 
 			while(m_CurrentAsyncCompletedEventArgs == null)
 			{
@@ -987,7 +987,6 @@ namespace BelmeZa
 
       m_CurrentAsyncCompletedEventArgs = null;
       InternalWebClient request = new InternalWebClient();
-      request.DownloadFileAsync(new Uri(aBundleUrl), fullPath);
       request.DownloadFileCompleted += delegate(object aSender, AsyncCompletedEventArgs aArgs)
       {
         m_CurrentAsyncCompletedEventArgs = aArgs;
@@ -996,6 +995,7 @@ namespace BelmeZa
       {
         aProgressCallback(aArgs);
       };
+      request.DownloadFileAsync(new Uri(aBundleUrl), fullPath);
 
 			return request;
 		}
@@ -1063,6 +1063,7 @@ namespace BelmeZa
 			List<RData> resourcesKeyToClean;
 			foreach(string key in aResourcesInfosToUpdate)
 			{
+				string bundlePath = _bundlesInfo.ContainsKey(key) ? _bundlesInfo[key].m_Path : key;
 				_bundlesInfo.Remove(key);
 				if(_resourcesInfos.ContainsValue(key))
 				{
@@ -1080,7 +1081,7 @@ namespace BelmeZa
 						_resourcesInfos.Remove(resource);				
 					}
                    
-					RemoveBundleFromDisk(key);
+					RemoveBundleFromDisk(bundlePath);
 				}
 			}
 		}
