@@ -12,10 +12,5 @@ namespace UnityEngine.EventSystems
 		{
 			m_EventSystem = aEventSystem;
 		}
-
-		public GameObject selectedObject
-		{
-			get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-		}
 	}
 }

@@ -16,7 +16,6 @@ namespace UnityEngine.EventSystems
 		public static EventSystem current
 		{
 			get { return s_Current; }
-			set { s_Current = value; }
 		}
 
 		public GameObject currentSelectedGameObject

@@ -2,14 +2,12 @@
 namespace UnityEngine.EventSystems
 {
 	/// <summary>
-	/// A pointer event at a screen position.
+	/// A pointer event.
 	/// </summary>
 	public partial class PointerEventData : BaseEventData
 	{
 		public PointerEventData(EventSystem aEventSystem) : base(aEventSystem)
 		{
 		}
-
-		public Vector2 position { get; set; }
 	}
 }

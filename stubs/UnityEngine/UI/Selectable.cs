@@ -104,7 +104,6 @@ namespace UnityEngine.UI
 		public Image image
 		{
 			get { return m_TargetGraphic as Image; }
-			set { targetGraphic = value; }
 		}
 
 		public Animator animator
