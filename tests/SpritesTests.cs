@@ -111,6 +111,18 @@ public class SpritesTests : IDisposable
 	}
 
 	[Fact]
+	public void Resolution_IsTheHighestTheScreenHolds_OrElseTheLowest()
+	{
+		Player.SetScreen(1920, 1080, 96f);
+		Assert.Same(m_HD, m_Atlas.GetAtlasData(ResolutionIglooConfig.CurrentResolution));
+		Player.SetScreen(640, 480, 96f);
+		Assert.Same(m_SD, m_Atlas.GetAtlasData(ResolutionIglooConfig.CurrentResolution));
+		Assert.Equal(1f, ResolutionManager.CurrentResolutionRefRatio);
+		Player.SetScreen(320, 240, 96f);
+		Assert.Same(m_SD, m_Atlas.GetAtlasData(ResolutionIglooConfig.CurrentResolution));
+	}
+
+	[Fact]
 	public void Cache_SharesOneTextureAndSprite_AndUnloadsWhenEveryHandleIsReleased()
 	{
 		AddCacheManager();
@@ -220,6 +232,12 @@ public class SpritesTests : IDisposable
 		Assert.Equal(new Rect(0, 0, 7, 8), lImage.sprite.rect);
 		Assert.Equal(0f, lPadded.GetPixel(0, 0).a);
 		Assert.True(Near(m_Sheet.GetPixel(10, 0), lPadded.GetPixel(2, 3)));
+
+		// Destroying the image releases its sprite, the last use of it.
+		Sprite lShown = lImage.sprite;
+		UnityEngine.Object.Destroy(lImage.gameObject);
+		Player.Run(2);
+		Assert.True(lShown == null);
 	}
 
 	[Theory]
