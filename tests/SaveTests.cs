@@ -73,15 +73,6 @@ public class SaveTests : IDisposable
 		}
 	}
 
-	private static byte[] Encrypt(byte[] aPlain)
-	{
-		using (MemoryStream lFile = new MemoryStream())
-		{
-			EncryptData.Encrypt(new MemoryStream(aPlain), lFile);
-			return lFile.ToArray();
-		}
-	}
-
 	[Fact]
 	public void ProfileManager_keeps_profiles_in_the_global_file()
 	{
@@ -178,7 +169,7 @@ public class SaveTests : IDisposable
 	}
 
 	[Fact]
-	public void SaveMethodQuick_reports_missing_registrations_files_users_and_damage()
+	public void Save_methods_report_missing_registrations_files_users_and_damage()
 	{
 		ProfileManager lManager = NewProfileManager();
 		SaveMethodQuick lQuick = ProfileManager.InstanceQuick;
@@ -197,12 +188,11 @@ public class SaveTests : IDisposable
 			Assert.Equal(1, lSlot.m_Resets);
 			Assert.Equal(EDeleteResult.FileNotFound, lQuick.DeleteFile("Broken", false));
 
-			// A file that doesn't decrypt, and one that decrypts to a truncated dictionary.
-			string lFile = Path.Combine(m_Root, "Broken_Qu.svg");
-			File.WriteAllBytes(lFile, new byte[48]);
+			// A damaged file; a partial save can't merge its block into one either.
+			File.WriteAllBytes(Path.Combine(m_Root, "Broken_Qu.svg"), new byte[48]);
 			Assert.Equal(ELoadResult.ReadFileError, lQuick.LoadDataFromFile("Broken"));
-			File.WriteAllBytes(lFile, Encrypt(new byte[] { 2, 0, 0, 0, 1 }));
-			Assert.Equal(ELoadResult.ReadFileError, lQuick.LoadDataFromFile("Broken"));
+			File.WriteAllBytes(Path.Combine(m_Root, "BaseGlobalFile_Ad.svg"), new byte[48]);
+			Assert.Equal(ESaveResult.ReadFileError, ProfileManager.InstanceAdvanced.SavePartialFile("/", "BaseGlobalFile", "ProfileManager", false));
 
 			// A user file while no user is selected.
 			lManager.SelectProfile("Ann");

@@ -43,7 +43,8 @@ namespace BelmeZa
 
 		/// <summary>
 		/// Decrypts what is left of aSource (written by Encrypt) into aDestination and leaves
-		/// aDestination at position 0, ready to be read. Throws on a truncated or damaged source.
+		/// aDestination at position 0, ready to be read. Throws on a source that isn't an IV and whole
+		/// blocks, or whose padding is bad.
 		/// </summary>
 		public static void Decrypt(Stream aSource, Stream aDestination)
 		{

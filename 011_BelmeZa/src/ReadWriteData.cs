@@ -92,14 +92,25 @@ public class ReadWriteData : ISaveLoadMethods
 		Dictionary<string, Byte[]> dicToSave;
 		using (var mTmpStream = new MemoryStream())
 		{
-			// The file has to be decrypted and read in full, because the blocks are stored as one
-			// serialized dictionary.
-			EncryptData.Decrypt(m_FStream, mTmpStream);
-			using (var binRead    = new BinaryReader(mTmpStream))
+			try
 			{
-				OptzSerializer<Dictionary<string, Byte[]>, string, Byte[]>.Read(binRead, out dicToSave);
+				// The file has to be decrypted and read in full, because the blocks are stored as one
+				// serialized dictionary.
+				EncryptData.Decrypt(m_FStream, mTmpStream);
+				using (var binRead    = new BinaryReader(mTmpStream))
+				{
+					OptzSerializer<Dictionary<string, Byte[]>, string, Byte[]>.Read(binRead, out dicToSave);
+				}
 			}
-			ObreVik.IO.StreamUtils.CloseStream(m_FStream);
+			catch (Exception e)
+			{
+				m_Log.ErrorFormat("[ProfileManager] Some data can't be read in file : {0} Exception : {1}", aPath, e);
+				return ESaveResult.ReadFileError;
+			}
+			finally
+			{
+				ObreVik.IO.StreamUtils.CloseStream(m_FStream);
+			}
 		}
 		
 		var nFileName     = Path.GetFileNameWithoutExtension( aPath);
