@@ -18,6 +18,7 @@ static class Program
 	{
 		"BelmeZa.LogsInitializationManager, Assembly-CSharp",
 		"BelmeZa.ProfileManager, Assembly-CSharp",
+		"BelmeZa.ResourcesLoader, Assembly-CSharp",
 		"BelmeZa.AtlasMakerCacheManager, Assembly-CSharp",
 	};
 
