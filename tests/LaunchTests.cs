@@ -14,12 +14,14 @@ using Xunit;
 public class LaunchTests : IDisposable
 {
 	/// <summary>
-	/// A loader that records the frame each load starts in and gives the asset two frames later.
+	/// A loader that records the frame each load starts in and gives the asset two frames later;
+	/// with m_Refusal set, it refuses every asset, as for a bundle not yet downloaded.
 	/// </summary>
 	public class FrameLoader : MonoBehaviour, IDataLoader
 	{
 		public List<int> m_Starts = new List<int>();
 		public int m_Gets;
+		public string m_Refusal;
 
 		public MonoBehaviour GetInstance()
 		{
@@ -47,8 +49,8 @@ public class LaunchTests : IDisposable
 
 		public bool IsAvailable(RData aData, out string aErrorMessage)
 		{
-			aErrorMessage = null;
-			return true;
+			aErrorMessage = m_Refusal + aData.name;
+			return m_Refusal == null;
 		}
 	}
 
@@ -207,18 +209,6 @@ public class LaunchTests : IDisposable
 		}
 	}
 
-	/// <summary>
-	/// Refuses every asset, as a loader does for a bundle not yet downloaded.
-	/// </summary>
-	public class RefusingLoader : FrameLoader, IDataLoader
-	{
-		public new bool IsAvailable(RData aData, out string aErrorMessage)
-		{
-			aErrorMessage = "not yet downloaded: " + aData.name;
-			return false;
-		}
-	}
-
 	[Fact]
 	public void RData_IsKeyedByGuid_ReadsResourcesWithoutLoad_AndReportsTheLoadersRefusal()
 	{
@@ -232,7 +222,8 @@ public class LaunchTests : IDisposable
 		Assert.True(_A.IsAvailable);
 		Assert.Equal("A", _A.target.name);
 
-		RefusingLoader _Loader = new GameObject("Loader").AddComponent<RefusingLoader>();
+		FrameLoader _Loader = new GameObject("Loader").AddComponent<FrameLoader>();
+		_Loader.m_Refusal = "not yet downloaded: ";
 		Data.RegisterDataLoader(_Loader);
 		try
 		{

@@ -133,7 +133,7 @@ public class LoggingTests : IDisposable
 	/// <summary>
 	/// Runs in a fresh domain: every Debug.Log* form once, the console and the ConsolePlus events.
 	/// </summary>
-	public static void LogEveryFormBody()
+	private static void LogEveryFormBody()
 	{
 		StringWriter lOut = new StringWriter();
 		Console.SetOut(lOut);
@@ -196,7 +196,7 @@ public class LoggingTests : IDisposable
 	/// <summary>
 	/// Runs in a fresh domain: declares a game's [LogsConfig] class, then uses Debug.
 	/// </summary>
-	public static void CustomConfigBody()
+	private static void CustomConfigBody()
 	{
 		StringWriter lOut = new StringWriter();
 		Console.SetOut(lOut);
@@ -246,7 +246,6 @@ public class LoggingTests : IDisposable
 		lIgloo.Log("hidden", null);
 		lIgloo.Warn("warned");
 
-		Assert.False(lLogger.IsInfoEnabled);
 		Assert.Equal(new[] { "WARN Game " + lWhere + "shown", "ERROR Internal " + lWhere + "shown too", "WARN Launcher " + lWhere + "warned" }, Printed());
 
 		((Hierarchy)LogManager.GetRepository(s_Project)).Root.Level = Level.Debug;

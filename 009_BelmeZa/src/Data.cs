@@ -5,25 +5,17 @@ namespace BelmeZa
     /// </summary>
     public static class Data
     {
-        private static IDataLoader s_Loader;
-
         /// <summary>
         /// The registered loader, or null.
         /// </summary>
-        internal static IDataLoader Loader
-        {
-            get
-            {
-                return s_Loader;
-            }
-        }
+        internal static IDataLoader Loader { get; private set; }
 
         /// <summary>
         /// Makes aLoader the loader of every RData; the last registered one is used.
         /// </summary>
         public static void RegisterDataLoader(IDataLoader aLoader)
         {
-            s_Loader = aLoader;
+            Loader = aLoader;
         }
 
         /// <summary>
@@ -31,9 +23,9 @@ namespace BelmeZa
         /// </summary>
         public static void UnRegisterDataLoader(IDataLoader aLoader)
         {
-            if (s_Loader == aLoader)
+            if (Loader == aLoader)
             {
-                s_Loader = null;
+                Loader = null;
             }
         }
     }
