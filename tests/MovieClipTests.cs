@@ -61,8 +61,8 @@ public class MovieClipTests
 			},
 			skins = new[]
 			{
-				new MCSkinData { name = "jack", displays = new[] { Show(), Show("jack/body"), Show("jack/head_01"), Show("jack/arm_r_01"), Show("parts/clothes1", "parts/clothes2") } },
-				new MCSkinData { name = "ray head", displays = new[] { Show(), Show("jack/body"), Show("ray/head_01"), Show("jack/arm_r_01"), Show("parts/clothes3") } }
+				new MCSkinData { displays = new[] { Show(), Show("jack/body"), Show("jack/head_01"), Show("jack/arm_r_01"), Show("parts/clothes1", "parts/clothes2") } },
+				new MCSkinData { displays = new[] { Show(), Show("jack/body"), Show("ray/head_01"), Show("jack/arm_r_01"), Show("parts/clothes3") } }
 			},
 			anims = new[] { lStand, Anim("walk", 24), Anim("squat", 6), Anim("jump", 12), Anim("fall", 12), Anim("fallEnd", 6) }
 		};
@@ -70,7 +70,7 @@ public class MovieClipTests
 		{
 			name = "ray",
 			bones = new[] { new MCBoneData { name = "root" } },
-			skins = new[] { new MCSkinData { name = "ray", displays = new[] { Show("ray/head_01") } } },
+			skins = new[] { new MCSkinData { displays = new[] { Show("ray/head_01") } } },
 			anims = new[] { Anim("idle", 24) }
 		};
 		var lAsset = ScriptableObject.CreateInstance<MovieClipAsset>();

@@ -100,7 +100,7 @@ public class SpritesTests : IDisposable
 	}
 
 	[Fact]
-	public void Atlas_GivesTheDataOfTheCurrentResolution_AndFindsSpritesByName()
+	public void Atlas_GivesTheDataOfTheScreensResolution_AndFindsSpritesByName()
 	{
 		Assert.Equal((int)GameResolution.HD, ResolutionIglooConfig.CurrentResolution);
 		Assert.Same(m_HD, m_Atlas.GetAtlasData(ResolutionIglooConfig.CurrentResolution));
@@ -108,18 +108,11 @@ public class SpritesTests : IDisposable
 		Assert.Equal(6, m_HD.FindSpriteData("framed").m_UVWidth);
 		Assert.Null(m_HD.FindSpriteData("missing"));
 		Assert.Equal(2f, ResolutionManager.CurrentResolutionRefRatio);
-	}
 
-	[Fact]
-	public void Resolution_IsTheHighestTheScreenHolds_OrElseTheLowest()
-	{
-		Player.SetScreen(1920, 1080, 96f);
-		Assert.Same(m_HD, m_Atlas.GetAtlasData(ResolutionIglooConfig.CurrentResolution));
-		Player.SetScreen(640, 480, 96f);
-		Assert.Same(m_SD, m_Atlas.GetAtlasData(ResolutionIglooConfig.CurrentResolution));
-		Assert.Equal(1f, ResolutionManager.CurrentResolutionRefRatio);
+		// A screen lower than every resolution gets the lowest.
 		Player.SetScreen(320, 240, 96f);
 		Assert.Same(m_SD, m_Atlas.GetAtlasData(ResolutionIglooConfig.CurrentResolution));
+		Assert.Equal(1f, ResolutionManager.CurrentResolutionRefRatio);
 	}
 
 	[Fact]

@@ -100,7 +100,7 @@ namespace BelmeZa
 
         /// <summary>
         /// Hides Button.transition, so code reading it through this type sees the override mode,
-        /// which can be ColorAndSwap.
+        /// which can be SpriteSwapAndColor.
         /// </summary>
         public new UGUITransitionState transition
         {
@@ -378,7 +378,7 @@ namespace BelmeZa
                     break;
             }
 
-            // ColorAndSwap applies both the tint and the sprite; a mode not listed here applies no
+            // SpriteSwapAndColor applies both the tint and the sprite; a mode not listed here applies no
             // visual change.
             switch (m_TransitionOverride)
             {
@@ -441,7 +441,7 @@ namespace BelmeZa
         #region ISerializationCallbackReceiver implementation
 
         /// <summary>
-        /// The base Button has no ColorAndSwap value, so the base transition is left unchanged in
+        /// The base Button has no SpriteSwapAndColor value, so the base transition is left unchanged in
         /// that case; the flag marks the override as authoritative from now on.
         /// </summary>
         public void OnBeforeSerialize()

@@ -86,7 +86,6 @@ namespace BelmeZa
 	[Serializable]
 	public class MCSkinData
 	{
-		public string name;
 		public MCDisplayData[][] displays;
 	}
 

@@ -12,22 +12,20 @@ namespace UnityEngine
 
 		public static void DrawSphere(Vector3 aCenter, float aRadius)
 		{
-			s_Shapes?.Add(new GizmoShape { color = color, from = aCenter, to = aCenter, radius = aRadius });
+			s_Shapes?.Add(new GizmoShape { from = aCenter, to = aCenter });
 		}
 
 		public static void DrawLine(Vector3 aFrom, Vector3 aTo)
 		{
-			s_Shapes?.Add(new GizmoShape { isLine = true, color = color, from = aFrom, to = aTo });
+			s_Shapes?.Add(new GizmoShape { isLine = true, from = aFrom, to = aTo });
 		}
 	}
 
-	/// <summary>A shape drawn through Gizmos: a sphere at from with its radius, or a line from, to.</summary>
+	/// <summary>A shape drawn through Gizmos: a sphere at from, or a line from, to.</summary>
 	public struct GizmoShape
 	{
 		public bool isLine;
-		public Color color;
 		public Vector3 from, to;
-		public float radius;
 	}
 
 	public static partial class Player

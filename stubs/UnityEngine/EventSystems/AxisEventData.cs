@@ -6,11 +6,6 @@ namespace UnityEngine.EventSystems
 	/// </summary>
 	public partial class AxisEventData : BaseEventData
 	{
-		public AxisEventData(EventSystem aEventSystem) : base(aEventSystem)
-		{
-			moveDir = MoveDirection.None;
-		}
-
 		public Vector2 moveVector { get; set; }
 
 		public MoveDirection moveDir { get; set; }

@@ -2,15 +2,9 @@
 namespace UnityEngine.EventSystems
 {
 	/// <summary>
-	/// Event data tied to the event system that sent it (may be null when none is in the scene).
+	/// An event sent by the event system (the handlers read nothing from it).
 	/// </summary>
 	public partial class BaseEventData
 	{
-		private readonly EventSystem m_EventSystem;
-
-		public BaseEventData(EventSystem aEventSystem)
-		{
-			m_EventSystem = aEventSystem;
-		}
 	}
 }

@@ -1,51 +1,47 @@
 // Engine stand-in (Unity UI): the handler interfaces the event system calls.
 namespace UnityEngine.EventSystems
 {
-	public interface IEventSystemHandler
-	{
-	}
-
-	public interface IPointerEnterHandler : IEventSystemHandler
+	public interface IPointerEnterHandler
 	{
 		void OnPointerEnter(PointerEventData aEventData);
 	}
 
-	public interface IPointerExitHandler : IEventSystemHandler
+	public interface IPointerExitHandler
 	{
 		void OnPointerExit(PointerEventData aEventData);
 	}
 
-	public interface IPointerDownHandler : IEventSystemHandler
+	public interface IPointerDownHandler
 	{
 		void OnPointerDown(PointerEventData aEventData);
 	}
 
-	public interface IPointerUpHandler : IEventSystemHandler
+	public interface IPointerUpHandler
 	{
 		void OnPointerUp(PointerEventData aEventData);
 	}
 
-	public interface ISelectHandler : IEventSystemHandler
+	public interface ISelectHandler
 	{
 		void OnSelect(BaseEventData aEventData);
 	}
 
-	public interface IDeselectHandler : IEventSystemHandler
+	public interface IDeselectHandler
 	{
 		void OnDeselect(BaseEventData aEventData);
 	}
 
-	public interface IMoveHandler : IEventSystemHandler
+	public interface IMoveHandler
 	{
 		void OnMove(AxisEventData aEventData);
 	}
 
-	public interface ISubmitHandler : IEventSystemHandler
+	public interface ISubmitHandler
 	{
 		void OnSubmit(BaseEventData aEventData);
 	}
 
-	public interface ICancelHandler : IEventSystemHandler
+	public interface ICancelHandler
 	{
 		void OnCancel(BaseEventData aEventData);
 	}

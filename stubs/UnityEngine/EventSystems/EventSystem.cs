@@ -23,26 +23,22 @@ namespace UnityEngine.EventSystems
 			get { return m_CurrentSelected; }
 		}
 
-		public void SetSelectedGameObject(GameObject aSelected)
-		{
-			SetSelectedGameObject(aSelected, new BaseEventData(this));
-		}
-
 		/// <summary>
 		/// A selection made from inside OnSelect/OnDeselect is ignored.
 		/// </summary>
-		public void SetSelectedGameObject(GameObject aSelected, BaseEventData aEventData)
+		public void SetSelectedGameObject(GameObject aSelected)
 		{
 			if (m_Selecting || ReferenceEquals(aSelected, m_CurrentSelected))
 			{
 				return;
 			}
 			m_Selecting = true;
+			BaseEventData lEventData = new BaseEventData();
 			try
 			{
-				EventRouter.Execute<IDeselectHandler>(m_CurrentSelected, aHandler => aHandler.OnDeselect(aEventData));
+				EventRouter.Execute<IDeselectHandler>(m_CurrentSelected, aHandler => aHandler.OnDeselect(lEventData));
 				m_CurrentSelected = aSelected;
-				EventRouter.Execute<ISelectHandler>(m_CurrentSelected, aHandler => aHandler.OnSelect(aEventData));
+				EventRouter.Execute<ISelectHandler>(m_CurrentSelected, aHandler => aHandler.OnSelect(lEventData));
 			}
 			finally
 			{

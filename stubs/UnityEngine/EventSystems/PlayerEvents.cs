@@ -18,7 +18,7 @@ namespace UnityEngine
 
 		public static void Submit(GameObject aTarget)
 		{
-			BaseEventData lData = new BaseEventData(EventSystem.current);
+			BaseEventData lData = new BaseEventData();
 			EventRouter.Execute<ISubmitHandler>(aTarget, aHandler => aHandler.OnSubmit(lData));
 		}
 
@@ -29,7 +29,7 @@ namespace UnityEngine
 
 		public static void Cancel(GameObject aTarget)
 		{
-			BaseEventData lData = new BaseEventData(EventSystem.current);
+			BaseEventData lData = new BaseEventData();
 			EventRouter.Execute<ICancelHandler>(aTarget, aHandler => aHandler.OnCancel(lData));
 		}
 
@@ -43,45 +43,21 @@ namespace UnityEngine
 		/// </summary>
 		public static void Move(GameObject aTarget, MoveDirection aDirection)
 		{
-			Vector2 lVector;
+			AxisEventData lData = new AxisEventData();
+			lData.moveDir = aDirection;
 			switch (aDirection)
 			{
-				case MoveDirection.Left: lVector = new Vector2(-1f, 0f); break;
-				case MoveDirection.Right: lVector = new Vector2(1f, 0f); break;
-				case MoveDirection.Up: lVector = new Vector2(0f, 1f); break;
-				case MoveDirection.Down: lVector = new Vector2(0f, -1f); break;
-				default: lVector = new Vector2(0f, 0f); break;
-			}
-			Move(aTarget, lVector);
-		}
-
-		/// <summary>
-		/// A move along an axis vector (e.g. a stick); moveDir is the larger axis' direction.
-		/// </summary>
-		public static void Move(GameObject aTarget, Vector2 aMoveVector)
-		{
-			AxisEventData lData = new AxisEventData(EventSystem.current);
-			lData.moveVector = aMoveVector;
-			float lAbsX = aMoveVector.x < 0f ? -aMoveVector.x : aMoveVector.x;
-			float lAbsY = aMoveVector.y < 0f ? -aMoveVector.y : aMoveVector.y;
-			if (lAbsX == 0f && lAbsY == 0f)
-			{
-				lData.moveDir = MoveDirection.None;
-			}
-			else if (lAbsX >= lAbsY)
-			{
-				lData.moveDir = aMoveVector.x > 0f ? MoveDirection.Right : MoveDirection.Left;
-			}
-			else
-			{
-				lData.moveDir = aMoveVector.y > 0f ? MoveDirection.Up : MoveDirection.Down;
+				case MoveDirection.Left: lData.moveVector = new Vector2(-1f, 0f); break;
+				case MoveDirection.Right: lData.moveVector = new Vector2(1f, 0f); break;
+				case MoveDirection.Up: lData.moveVector = new Vector2(0f, 1f); break;
+				case MoveDirection.Down: lData.moveVector = new Vector2(0f, -1f); break;
 			}
 			EventRouter.Execute<IMoveHandler>(aTarget, aHandler => aHandler.OnMove(lData));
 		}
 
 		public static void PointerEnter(GameObject aTarget)
 		{
-			PointerEventData lData = new PointerEventData(EventSystem.current);
+			PointerEventData lData = new PointerEventData();
 			for (Transform lCurrent = aTarget != null ? aTarget.transform : null; lCurrent != null; lCurrent = lCurrent.parent)
 			{
 				EventRouter.Execute<IPointerEnterHandler>(lCurrent.gameObject, aHandler => aHandler.OnPointerEnter(lData));
@@ -90,7 +66,7 @@ namespace UnityEngine
 
 		public static void PointerExit(GameObject aTarget)
 		{
-			PointerEventData lData = new PointerEventData(EventSystem.current);
+			PointerEventData lData = new PointerEventData();
 			for (Transform lCurrent = aTarget != null ? aTarget.transform : null; lCurrent != null; lCurrent = lCurrent.parent)
 			{
 				EventRouter.Execute<IPointerExitHandler>(lCurrent.gameObject, aHandler => aHandler.OnPointerExit(lData));
@@ -99,13 +75,13 @@ namespace UnityEngine
 
 		public static void PointerDown(GameObject aTarget)
 		{
-			PointerEventData lData = new PointerEventData(EventSystem.current);
+			PointerEventData lData = new PointerEventData();
 			EventRouter.ExecuteHierarchy<IPointerDownHandler>(aTarget, aHandler => aHandler.OnPointerDown(lData));
 		}
 
 		public static void PointerUp(GameObject aTarget)
 		{
-			PointerEventData lData = new PointerEventData(EventSystem.current);
+			PointerEventData lData = new PointerEventData();
 			EventRouter.ExecuteHierarchy<IPointerUpHandler>(aTarget, aHandler => aHandler.OnPointerUp(lData));
 		}
 

@@ -6,8 +6,5 @@ namespace UnityEngine.EventSystems
 	/// </summary>
 	public partial class PointerEventData : BaseEventData
 	{
-		public PointerEventData(EventSystem aEventSystem) : base(aEventSystem)
-		{
-		}
 	}
 }

@@ -24,25 +24,21 @@ namespace UnityEngine.UI
 		public string normalTrigger
 		{
 			get { return m_NormalTrigger; }
-			set { m_NormalTrigger = value; }
 		}
 
 		public string highlightedTrigger
 		{
 			get { return m_HighlightedTrigger; }
-			set { m_HighlightedTrigger = value; }
 		}
 
 		public string pressedTrigger
 		{
 			get { return m_PressedTrigger; }
-			set { m_PressedTrigger = value; }
 		}
 
 		public string disabledTrigger
 		{
 			get { return m_DisabledTrigger; }
-			set { m_DisabledTrigger = value; }
 		}
 	}
 }

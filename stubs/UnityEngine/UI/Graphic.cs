@@ -5,13 +5,13 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
 	/// <summary>
-	/// A UI graphic: a colour, a texture and a mesh built through <see cref="OnPopulateMesh"/>.
+	/// A UI graphic: a colour and a mesh built through <see cref="OnPopulateMesh"/>.
 	/// The mesh and the cross-faded tint go to the object's <see cref="CanvasRenderer"/>.
 	/// </summary>
 	public abstract partial class Graphic : UIBehaviour
 	{
 		/// <summary>
-		/// The texture of a graphic that has none of its own; the engine's white texture unless set.
+		/// The texture a graphic without one of its own would show; only set here, nothing is drawn.
 		/// </summary>
 		protected static Texture2D s_WhiteTexture;
 
@@ -19,8 +19,6 @@ namespace UnityEngine.UI
 		private Color m_Color = new Color(1f, 1f, 1f, 1f);
 
 		private CanvasRenderer m_CanvasRenderer;
-
-		private bool m_MeshDirty;
 
 		private Coroutine m_ColorTween;
 
@@ -36,11 +34,6 @@ namespace UnityEngine.UI
 				m_Color = value;
 				SetVerticesDirty();
 			}
-		}
-
-		public virtual Texture mainTexture
-		{
-			get { return s_WhiteTexture != null ? s_WhiteTexture : Texture2D.whiteTexture; }
 		}
 
 		public CanvasRenderer canvasRenderer
@@ -69,7 +62,6 @@ namespace UnityEngine.UI
 		/// </summary>
 		public virtual void SetVerticesDirty()
 		{
-			m_MeshDirty = true;
 			if (IsActive())
 			{
 				Rebuild();
@@ -90,7 +82,6 @@ namespace UnityEngine.UI
 
 		private void Rebuild()
 		{
-			m_MeshDirty = false;
 			VertexHelper lVertexHelper = new VertexHelper();
 			OnPopulateMesh(lVertexHelper);
 			canvasRenderer.SetVertices(lVertexHelper.ToList());

@@ -43,15 +43,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public override Texture mainTexture
-		{
-			get
-			{
-				Sprite lSprite = overrideSprite;
-				return lSprite != null ? lSprite.texture : base.mainTexture;
-			}
-		}
-
 		protected override void OnPopulateMesh(VertexHelper aVertexHelper)
 		{
 			Sprite lSprite = overrideSprite;

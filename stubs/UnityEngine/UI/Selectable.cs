@@ -282,7 +282,7 @@ namespace UnityEngine.UI
 			}
 			if (EventSystem.current != null)
 			{
-				EventSystem.current.SetSelectedGameObject(gameObject, aEventData);
+				EventSystem.current.SetSelectedGameObject(gameObject);
 			}
 			m_PointerDown = true;
 			EvaluateAndTransition();
