@@ -63,10 +63,9 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Sends OnApplicationQuit; the host sees Player.QuitRequested.</summary>
+		/// <summary>Sends OnApplicationQuit.</summary>
 		public static void Quit()
 		{
-			Player.QuitRequested = true;
 			Player.Broadcast("OnApplicationQuit");
 		}
 

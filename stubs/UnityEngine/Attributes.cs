@@ -13,26 +13,11 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		internal readonly Type m_Type0;
-		internal readonly Type m_Type1;
-		internal readonly Type m_Type2;
+		internal readonly Type m_Type;
 
 		public RequireComponent(Type aType)
 		{
-			m_Type0 = aType;
-		}
-
-		public RequireComponent(Type aType, Type aType2)
-		{
-			m_Type0 = aType;
-			m_Type1 = aType2;
-		}
-
-		public RequireComponent(Type aType, Type aType2, Type aType3)
-		{
-			m_Type0 = aType;
-			m_Type1 = aType2;
-			m_Type2 = aType3;
+			m_Type = aType;
 		}
 	}
 

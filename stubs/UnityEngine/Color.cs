@@ -28,36 +28,15 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
 		public static Color operator *(Color aColor, float aValue)
 		{
 			return new Color(aColor.r * aValue, aColor.g * aValue, aColor.b * aValue, aColor.a * aValue);
 		}
 
-		public static Color operator *(Color aLeft, Color aRight)
-		{
-			return new Color(aLeft.r * aRight.r, aLeft.g * aRight.g, aLeft.b * aRight.b, aLeft.a * aRight.a);
-		}
-
-		public static bool operator ==(Color aLeft, Color aRight)
-		{
-			return aLeft.Equals(aRight);
-		}
-
-		public static bool operator !=(Color aLeft, Color aRight)
-		{
-			return !aLeft.Equals(aRight);
-		}
-
 		public static implicit operator Vector4(Color aColor)
 		{
 			return new Vector4(aColor.r, aColor.g, aColor.b, aColor.a);
-		}
-
-		public static implicit operator Color(Vector4 aVector)
-		{
-			return new Color(aVector.x, aVector.y, aVector.z, aVector.w);
 		}
 
 		public override bool Equals(object aOther)

@@ -5,14 +5,9 @@ namespace UnityEngine
 	{
 		MouseDown = 0,
 		MouseUp = 1,
-		MouseMove = 2,
-		MouseDrag = 3,
 		KeyDown = 4,
-		KeyUp = 5,
-		ScrollWheel = 6,
 		Repaint = 7,
 		Layout = 8,
-		Used = 12,
 	}
 
 	public class Event
@@ -24,10 +19,5 @@ namespace UnityEngine
 		public int button { get; set; }
 
 		public Vector2 mousePosition { get; set; }
-
-		public void Use()
-		{
-			type = EventType.Used;
-		}
 	}
 }

@@ -5,28 +5,9 @@ namespace UnityEngine
 	{
 		public string text { get; set; }
 
-		public Texture image { get; set; }
-
-		public string tooltip { get; set; }
-
-		public GUIContent() : this("")
-		{
-		}
-
 		public GUIContent(string aText)
 		{
 			text = aText ?? "";
-			tooltip = "";
-		}
-
-		public GUIContent(Texture aImage) : this("")
-		{
-			image = aImage;
-		}
-
-		public static GUIContent none
-		{
-			get { return new GUIContent(""); }
 		}
 	}
 }

@@ -59,21 +59,15 @@ namespace UnityEngine
 
 		#region Controls
 
-		public static void Label(string aText, params GUILayoutOption[] aOptions) { Label(aText, GUI.skin.label, aOptions); }
-
 		public static void Label(string aText, GUIStyle aStyle, params GUILayoutOption[] aOptions)
 		{
 			Player.Record("Label", aText, null, GUILayoutUtility.Reserve(aStyle, aText, aOptions));
 		}
 
-		public static void Box(string aText, params GUILayoutOption[] aOptions) { Box(aText, GUI.skin.box, aOptions); }
-
 		public static void Box(string aText, GUIStyle aStyle, params GUILayoutOption[] aOptions)
 		{
 			Player.Record("Box", aText, null, GUILayoutUtility.Reserve(aStyle, aText, aOptions));
 		}
-
-		public static bool Button(string aText, params GUILayoutOption[] aOptions) { return Button(aText, GUI.skin.button, aOptions); }
 
 		/// <summary>True in the pass of a host click on it.</summary>
 		public static bool Button(string aText, GUIStyle aStyle, params GUILayoutOption[] aOptions)
@@ -81,23 +75,14 @@ namespace UnityEngine
 			return (bool)Player.Record("Button", aText, false, GUILayoutUtility.Reserve(aStyle, aText, aOptions));
 		}
 
-		public static bool Toggle(bool aValue, string aText, params GUILayoutOption[] aOptions) { return Toggle(aValue, aText, GUI.skin.toggle, aOptions); }
-
 		public static bool Toggle(bool aValue, string aText, GUIStyle aStyle, params GUILayoutOption[] aOptions)
 		{
 			return (bool)Player.Record("Toggle", aText, aValue, GUILayoutUtility.Reserve(aStyle, aText, aOptions));
 		}
 
-		public static string TextField(string aText, params GUILayoutOption[] aOptions) { return TextField(aText, GUI.skin.textField, aOptions); }
-
 		public static string TextField(string aText, GUIStyle aStyle, params GUILayoutOption[] aOptions)
 		{
 			return (string)Player.Record("TextField", aText, aText, GUILayoutUtility.Reserve(aStyle, aText, aOptions));
-		}
-
-		public static float HorizontalSlider(float aValue, float aLeftValue, float aRightValue, params GUILayoutOption[] aOptions)
-		{
-			return HorizontalSlider(aValue, aLeftValue, aRightValue, GUI.skin.horizontalSlider, GUI.skin.horizontalSliderThumb, aOptions);
 		}
 
 		/// <summary>The host's value is clamped between the ends.</summary>

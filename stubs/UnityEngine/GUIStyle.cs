@@ -13,15 +13,12 @@ namespace UnityEngine
 		public float fixedWidth { get; set; }
 		public float fixedHeight { get; set; }
 		public bool richText { get; set; }
-		public bool wordWrap { get; set; }
 		public ImagePosition imagePosition { get; set; }
 		public RectOffset padding { get; set; } = new RectOffset();
 		public RectOffset border { get; set; } = new RectOffset();
-		public RectOffset margin { get; set; } = new RectOffset();
 		public RectOffset overflow { get; set; } = new RectOffset();
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
 		public GUIStyleState hover { get; set; } = new GUIStyleState();
-		public GUIStyleState active { get; set; } = new GUIStyleState();
 		public GUIStyleState focused { get; set; } = new GUIStyleState();
 
 		public GUIStyle()
@@ -37,15 +34,12 @@ namespace UnityEngine
 			fixedWidth = aOther.fixedWidth;
 			fixedHeight = aOther.fixedHeight;
 			richText = aOther.richText;
-			wordWrap = aOther.wordWrap;
 			imagePosition = aOther.imagePosition;
 			padding = new RectOffset(aOther.padding.left, aOther.padding.right, aOther.padding.top, aOther.padding.bottom);
 			border = new RectOffset(aOther.border.left, aOther.border.right, aOther.border.top, aOther.border.bottom);
-			margin = new RectOffset(aOther.margin.left, aOther.margin.right, aOther.margin.top, aOther.margin.bottom);
 			overflow = new RectOffset(aOther.overflow.left, aOther.overflow.right, aOther.overflow.top, aOther.overflow.bottom);
 			normal = aOther.normal.Copy();
 			hover = aOther.hover.Copy();
-			active = aOther.active.Copy();
 			focused = aOther.focused.Copy();
 		}
 
@@ -59,11 +53,6 @@ namespace UnityEngine
 				return new GUIStyle();
 			}
 			return lStyle;
-		}
-
-		public static GUIStyle none
-		{
-			get { return new GUIStyle(); }
 		}
 
 		/// <summary>Width and height of the content with padding (a glyph is 0.6 × the font size wide, a line 1.2 × high).</summary>

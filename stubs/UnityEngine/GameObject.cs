@@ -36,11 +36,6 @@ namespace UnityEngine
 			get { return m_Transform; }
 		}
 
-		public GameObject gameObject
-		{
-			get { return this; }
-		}
-
 		public int layer { get; set; }
 
 		public string tag { get; set; } = "Untagged";
@@ -86,12 +81,9 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent lRequire in aType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (System.Type lRequired in new[] { lRequire.m_Type0, lRequire.m_Type1, lRequire.m_Type2 })
+				if (GetComponent(lRequire.m_Type) == null)
 				{
-					if (lRequired != null && GetComponent(lRequired) == null)
-					{
-						AddComponent(lRequired);
-					}
+					AddComponent(lRequire.m_Type);
 				}
 			}
 			if (typeof(Transform).IsAssignableFrom(aType))
@@ -167,11 +159,6 @@ namespace UnityEngine
 				}
 			}
 			return lResult.ToArray();
-		}
-
-		public Component[] GetComponents(System.Type aType)
-		{
-			return m_Components.FindAll(aType.IsInstanceOfType).ToArray();
 		}
 
 		/// <summary>Self first, then the children depth first; inactive objects are skipped.</summary>

@@ -7,25 +7,10 @@ namespace UnityEngine
 
 		public int value { get; set; }
 
-		public static implicit operator int(LayerMask aMask)
-		{
-			return aMask.value;
-		}
-
-		public static implicit operator LayerMask(int aValue)
-		{
-			return new LayerMask { value = aValue };
-		}
-
 		/// <summary>-1 for an unknown name.</summary>
 		public static int NameToLayer(string aName)
 		{
 			return string.IsNullOrEmpty(aName) ? -1 : System.Array.IndexOf(s_Names, aName);
-		}
-
-		public static string LayerToName(int aLayer)
-		{
-			return aLayer >= 0 && aLayer < s_Names.Length ? s_Names[aLayer] : "";
 		}
 	}
 }

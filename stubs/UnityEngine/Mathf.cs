@@ -5,10 +5,7 @@ namespace UnityEngine
 {
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
-
 		public static float Abs(float aValue) { return Math.Abs(aValue); }
-		public static int Abs(int aValue) { return Math.Abs(aValue); }
 		public static float Max(float aA, float aB) { return aA > aB ? aA : aB; }
 		public static int Max(int aA, int aB) { return aA > aB ? aA : aB; }
 		public static float Min(float aA, float aB) { return aA < aB ? aA : aB; }
@@ -54,6 +51,5 @@ namespace UnityEngine
 		public static float Round(float aValue) { return (float)Math.Round(aValue); }
 		public static int RoundToInt(float aValue) { return (int)Math.Round(aValue); }
 		public static int CeilToInt(float aValue) { return (int)Math.Ceiling(aValue); }
-		public static int FloorToInt(float aValue) { return (int)Math.Floor(aValue); }
 	}
 }

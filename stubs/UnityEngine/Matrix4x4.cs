@@ -33,13 +33,5 @@ namespace UnityEngine
 			lMatrix.m33 = 1f;
 			return lMatrix;
 		}
-
-		public Vector3 MultiplyPoint3x4(Vector3 aPoint)
-		{
-			return new Vector3(
-				m00 * aPoint.x + m01 * aPoint.y + m02 * aPoint.z + m03,
-				m10 * aPoint.x + m11 * aPoint.y + m12 * aPoint.z + m13,
-				m20 * aPoint.x + m21 * aPoint.y + m22 * aPoint.z + m23);
-		}
 	}
 }

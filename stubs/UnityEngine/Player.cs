@@ -28,9 +28,6 @@ namespace UnityEngine
 
 		#region Host entries
 
-		/// <summary>Set by Application.Quit.</summary>
-		public static bool QuitRequested { get; internal set; }
-
 		/// <summary>One frame: Start, Update, Invoke timers, coroutines, LateUpdate, the OnGUI passes, then deferred destroys.</summary>
 		public static void Frame()
 		{
@@ -117,7 +114,6 @@ namespace UnityEngine
 			GUI.Clear();
 			Time.Clear();
 			SetScreen(1280, 720, 96f);
-			QuitRequested = false;
 		}
 
 		/// <summary>A GameObject that is an asset: not in the scene, gets no messages; Instantiate clones it.</summary>

@@ -10,16 +10,5 @@ namespace UnityEngine
 		{
 			get { return (float)(s_Random.Next(0, 16777217) / 16777216.0); }
 		}
-
-		public static float Range(float aMin, float aMax)
-		{
-			return aMin + (aMax - aMin) * value;
-		}
-
-		/// <summary>aMin inclusive, aMax exclusive.</summary>
-		public static int Range(int aMin, int aMax)
-		{
-			return aMax <= aMin ? aMin : s_Random.Next(aMin, aMax);
-		}
 	}
 }

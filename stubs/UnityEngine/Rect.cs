@@ -49,21 +49,6 @@ namespace UnityEngine
 			return aPoint.x >= xMin && aPoint.x < xMax && aPoint.y >= yMin && aPoint.y < yMax;
 		}
 
-		public bool Contains(Vector3 aPoint)
-		{
-			return Contains(new Vector2(aPoint.x, aPoint.y));
-		}
-
-		public static bool operator ==(Rect aLeft, Rect aRight)
-		{
-			return aLeft.Equals(aRight);
-		}
-
-		public static bool operator !=(Rect aLeft, Rect aRight)
-		{
-			return !aLeft.Equals(aRight);
-		}
-
 		public override bool Equals(object aOther)
 		{
 			if (!(aOther is Rect))

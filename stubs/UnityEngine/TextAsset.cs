@@ -5,10 +5,6 @@ namespace UnityEngine
 	{
 		readonly byte[] m_Bytes;
 
-		public TextAsset() : this(new byte[0])
-		{
-		}
-
 		public TextAsset(string aText) : this(System.Text.Encoding.UTF8.GetBytes(aText ?? ""))
 		{
 		}

@@ -16,11 +16,8 @@ namespace UnityEngine
 		{
 			m_Width = aWidth;
 			m_Height = aHeight;
-			format = aFormat;
 			m_Pixels = new Color32[aWidth * aHeight];
 		}
-
-		public TextureFormat format { get; private set; }
 
 		public override int width
 		{
@@ -54,14 +51,6 @@ namespace UnityEngine
 			aX = Mathf.Clamp(aX, 0, m_Width - 1);
 			aY = Mathf.Clamp(aY, 0, m_Height - 1);
 			return m_Pixels[aY * m_Width + aX];
-		}
-
-		public void SetPixel(int aX, int aY, Color aColor)
-		{
-			if (aX >= 0 && aX < m_Width && aY >= 0 && aY < m_Height)
-			{
-				m_Pixels[aY * m_Width + aX] = aColor;
-			}
 		}
 
 		public Color32[] GetPixels32()

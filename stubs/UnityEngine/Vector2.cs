@@ -19,11 +19,6 @@ namespace UnityEngine
 			get { return new Vector2(0f, 0f); }
 		}
 
-		public static Vector2 one
-		{
-			get { return new Vector2(1f, 1f); }
-		}
-
 		public float magnitude
 		{
 			get { return (float)System.Math.Sqrt(x * x + y * y); }
@@ -44,34 +39,9 @@ namespace UnityEngine
 			y = aY;
 		}
 
-		public static Vector2 operator +(Vector2 aLeft, Vector2 aRight)
-		{
-			return new Vector2(aLeft.x + aRight.x, aLeft.y + aRight.y);
-		}
-
-		public static Vector2 operator -(Vector2 aLeft, Vector2 aRight)
-		{
-			return new Vector2(aLeft.x - aRight.x, aLeft.y - aRight.y);
-		}
-
-		public static Vector2 operator *(Vector2 aVector, float aValue)
-		{
-			return new Vector2(aVector.x * aValue, aVector.y * aValue);
-		}
-
 		public static Vector2 operator /(Vector2 aVector, float aValue)
 		{
 			return new Vector2(aVector.x / aValue, aVector.y / aValue);
-		}
-
-		public static bool operator ==(Vector2 aLeft, Vector2 aRight)
-		{
-			return (aLeft - aRight).magnitude < 1E-05f;
-		}
-
-		public static bool operator !=(Vector2 aLeft, Vector2 aRight)
-		{
-			return !(aLeft == aRight);
 		}
 
 		public static implicit operator Vector2(Vector3 aVector)

@@ -38,11 +38,6 @@ namespace UnityEngine
 			get { return (float)System.Math.Sqrt(x * x + y * y + z * z); }
 		}
 
-		public static Vector3 Scale(Vector3 aLeft, Vector3 aRight)
-		{
-			return new Vector3(aLeft.x * aRight.x, aLeft.y * aRight.y, aLeft.z * aRight.z);
-		}
-
 		public static Vector3 operator +(Vector3 aLeft, Vector3 aRight)
 		{
 			return new Vector3(aLeft.x + aRight.x, aLeft.y + aRight.y, aLeft.z + aRight.z);
@@ -51,16 +46,6 @@ namespace UnityEngine
 		public static Vector3 operator -(Vector3 aLeft, Vector3 aRight)
 		{
 			return new Vector3(aLeft.x - aRight.x, aLeft.y - aRight.y, aLeft.z - aRight.z);
-		}
-
-		public static Vector3 operator *(Vector3 aVector, float aValue)
-		{
-			return new Vector3(aVector.x * aValue, aVector.y * aValue, aVector.z * aValue);
-		}
-
-		public static Vector3 operator /(Vector3 aVector, float aValue)
-		{
-			return new Vector3(aVector.x / aValue, aVector.y / aValue, aVector.z / aValue);
 		}
 
 		public static bool operator ==(Vector3 aLeft, Vector3 aRight)

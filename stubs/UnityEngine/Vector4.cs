@@ -23,16 +23,6 @@ namespace UnityEngine
 			get { return new Vector4(0f, 0f, 0f, 0f); }
 		}
 
-		public static bool operator ==(Vector4 aLeft, Vector4 aRight)
-		{
-			return aLeft.Equals(aRight);
-		}
-
-		public static bool operator !=(Vector4 aLeft, Vector4 aRight)
-		{
-			return !aLeft.Equals(aRight);
-		}
-
 		public override bool Equals(object aOther)
 		{
 			if (!(aOther is Vector4))
