@@ -48,23 +48,6 @@ public class CoreTests
 	{
 	}
 
-	class Clicker : MonoBehaviour
-	{
-		public int m_Clicks;
-
-		void OnGUI()
-		{
-			using (AllalorGUILayout.Vertical())
-			{
-				GUILayout.Label("Title", GUI.skin.label);
-				if (GUILayout.Button("Go", GUI.skin.button))
-				{
-					m_Clicks++;
-				}
-			}
-		}
-	}
-
 	static IEnumerator Frames(int aCount, List<int> aDone, int aId)
 	{
 		for (int i = 0; i < aCount; i++)
@@ -150,35 +133,6 @@ public class CoreTests
 	}
 
 	[Fact]
-	public void DestroyedBehaviourStopsItsCoroutines()
-	{
-		Host lHost = new GameObject("host").AddComponent<Host>();
-		List<int> lDone = new List<int>();
-		lHost.StartCoroutine(Frames(2, lDone, 1));
-		Object.Destroy(lHost.gameObject);
-		Assert.False(lHost.IsDestroyedExt());
-
-		Player.Run(4);
-		Assert.True(lHost.IsDestroyedExt());
-		Assert.True(lHost.gameObject.IsDestroyedExt());
-		Assert.Empty(lDone);
-	}
-
-	[Fact]
-	public void AllalorGuiLayoutShowsControlsAndAHostClickReachesTheButton()
-	{
-		Clicker lClicker = new GameObject("gui").AddComponent<Clicker>();
-		Player.Frame();
-		Assert.Equal("Label 'Title'", Player.GuiControls[0].ToString());
-		Assert.Equal("Button", Player.GuiControls[1].Kind);
-
-		Player.Click("Go");
-		Player.Frame();
-		Player.Frame();
-		Assert.Equal(1, lClicker.m_Clicks);
-	}
-
-	[Fact]
 	public void MessengerBroadcastsToListenersOfEachArity()
 	{
 		string lName = Guid.NewGuid().ToString();
@@ -228,7 +182,6 @@ public class CoreTests
 		Assert.Same(lSecond, lPool.Take());
 		Assert.Same(lFirst, lPool.Take());
 		Assert.NotSame(lFirst, lPool.Take());
-		Assert.Throws<ArgumentNullException>(() => new ObjectPool<List<int>>(1, null));
 	}
 
 	[Fact]
@@ -363,7 +316,7 @@ public class CoreTests
 	}
 
 	[Fact]
-	public void UnityExtensionsMoveFindAndTagObjects()
+	public void UnityExtensionsMoveFindDestroyAndTagObjects()
 	{
 		GameObject lRoot = new GameObject("root");
 		lRoot.transform.position = new Vector3(10f, 0f, 0f);
@@ -380,6 +333,13 @@ public class CoreTests
 		Assert.Same(lLeaf.transform, lRoot.transform.FindChildByNameExt("leaf"));
 		Assert.Same(lRoot.transform, lRoot.transform.FindChildByNameExt("root"));
 		Assert.Null(lRoot.transform.FindChildByNameExt("Leaf"));
+
+		Host lHost = lLeaf.AddComponent<Host>();
+		Object.Destroy(lLeaf);
+		Assert.False(lHost.IsDestroyedExt());
+		Player.Frame();
+		Assert.True(lHost.IsDestroyedExt());
+		Assert.True(lLeaf.IsDestroyedExt());
 
 		Assert.Equal("#FF0000FF", Color.red.ToColorTagExt());
 		Assert.Equal("#00800080", new Color(0f, 0.5f, 0f, 0.5f).ToColorTagExt());

@@ -45,7 +45,6 @@ namespace BelmeZa
         public static T InstanceOrCreate {
             get {
                 if (m_Instance == null) {
-                    // AddComponent runs Awake right away, which sets the instance and calls Init.
                     m_Instance = new GameObject(typeof(T).Name).AddComponent<T>();
                     if (m_Instance == null) {
                         Debug.LogError(string.Format("The MonoSingleton '{0}' can't be created.", typeof(T).Name));
