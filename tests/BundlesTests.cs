@@ -103,14 +103,15 @@ public class BundlesTests : IDisposable
 		}
 	}
 
-	/// <summary>Serves the bundle at V1/pack-1.assetbundle and a manifest listing it with aMD5.</summary>
-	private BundleInfos Publish(string aMD5)
+	/// <summary>Serves the bundle at V1/pack-1.assetbundle and a manifest listing it with aMD5 (and aRemoved as removed bundles).</summary>
+	private BundleInfos Publish(string aMD5, params string[] aRemoved)
 	{
 		BundleInfos lInfo = new BundleInfos("pack-1.assetbundle", 1, m_Bundle.Length, aMD5, false, 0, null,
 			new List<BundleData> { new BundleData(m_InBundle) });
 		AssetBundleData lManifest = new AssetBundleData();
 		lManifest.m_AssetBundleInfos.Add(lInfo);
 		lManifest.m_BundleVersion = 1;
+		lManifest.m_RemovedBundles.AddRange(aRemoved);
 		lManifest.ComputeSize();
 		using (MemoryStream lStream = new MemoryStream())
 		using (BinaryWriter lWriter = new BinaryWriter(lStream))
@@ -169,19 +170,9 @@ public class BundlesTests : IDisposable
 	{
 		Publish();
 		ResourcesLoader lLoader = NewLoader();
-		int lSize = -1;
-		Action lReport = () => lSize = lLoader.UpdateSize;
-		ResourcesLoader.OnCheckForUpdatesDone += lReport;
-		try
-		{
-			lLoader.CheckForUpdates(m_Settings);
-			RunUntil(() => m_Checks == 1);
-		}
-		finally
-		{
-			ResourcesLoader.OnCheckForUpdatesDone -= lReport;
-		}
-		Assert.Equal(m_Bundle.Length, lSize);
+		lLoader.CheckForUpdates(m_Settings);
+		RunUntil(() => m_Checks == 1);
+		Assert.Equal(m_Bundle.Length, lLoader.UpdateSize);
 		Assert.False(lLoader.IsBundleAvailable("pack"));
 
 		lLoader.UpdateAllBundle();
@@ -271,7 +262,10 @@ public class BundlesTests : IDisposable
 		lLoader.CloseBundle("pack");
 		RunUntil(() => lOpened.assetBundle.LoadAsset("hello", typeof(TextAsset)) == null);
 
-		lLoader.RemoveBundles("pack");
+		// A manifest that lists the bundle as removed deletes it and its file.
+		Publish(MD5Hash.GetHash(m_Bundle), "pack");
+		lLoader.UpdateRData();
+		RunUntil(() => m_Checks == 2);
 		Assert.False(File.Exists(Stored("pack-1.assetbundle")));
 		Assert.False(lLoader.IsBundleAvailable("pack"));
 		Assert.Empty(m_Errors);
@@ -289,13 +283,18 @@ public class BundlesTests : IDisposable
 		lLoader.CheckForUpdates();
 		RunUntil(() => m_Checks == 2);
 		Assert.Equal(ResourcesLoader.AssetBundleError.ParsingBinaryFailed, m_Errors[1]);
+		// CheckFileIntegrity reports the damaged manifest too (and finds nothing).
+		Coroutine<List<BundleInfos>> lCheck = lLoader.CheckFileIntegrity();
+		Await(lLoader, lCheck.coroutine);
+		Assert.Empty(lCheck.Value);
+		Assert.Equal(ResourcesLoader.AssetBundleError.CheckIntegrityFailed, m_Errors[2]);
 
 		Publish(MD5Hash.GetHash(new byte[] { 1, 2, 3 }));
 		lLoader.CheckForUpdates();
 		RunUntil(() => m_Checks == 3);
 		lLoader.UpdateAllBundle();
 		RunUntil(() => m_Ends == 1);
-		Assert.Equal(ResourcesLoader.AssetBundleError.MD5NotMatching, m_Errors[2]);
+		Assert.Equal(ResourcesLoader.AssetBundleError.MD5NotMatching, m_Errors[3]);
 		Assert.False(File.Exists(Stored("pack-1.assetbundle")));
 		Assert.False(lLoader.IsBundleAvailable("pack"));
 	}
@@ -311,7 +310,6 @@ public class BundlesTests : IDisposable
 		lWriter.Move(lFile, lMoved);
 		Assert.False(File.Exists(lFile));
 		Assert.Equal(m_Bundle, File.ReadAllBytes(lMoved));
-		lWriter.Delete(lMoved);
 		lWriter.Delete(lMoved);
 		Assert.False(File.Exists(lMoved));
 

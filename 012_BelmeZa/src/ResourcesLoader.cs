@@ -1736,10 +1736,9 @@ namespace BelmeZa
 			using(WWW config = new WWW(m_CurrentSettings.m_AssetsBundleRoot + m_CurrentSettings.m_AssetsBundleName))
 			{
 				yield return config;
-				if(string.IsNullOrEmpty(config.error) &&
-				   config.bytes != null)
+				AssetBundleData newConfig = string.IsNullOrEmpty(config.error) && config.bytes != null ? AssetBundleData.FromBytes(config.bytes) : null;
+				if(newConfig != null)
 				{
-					AssetBundleData newConfig = AssetBundleData.FromBytes(config.bytes);
 					foreach(BundleInfos info in newConfig.m_AssetBundleInfos)
 					{
 						string name = info.GetKeyName();
