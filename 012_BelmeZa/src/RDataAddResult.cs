@@ -6,7 +6,6 @@ namespace BelmeZa
 	public enum RDataAddResult
 	{
 		Added,
-		Updated,
 		ErrorAdding,
 	}
 }

@@ -18,9 +18,8 @@ namespace BelmeZa
 			{
 				return RDataAddResult.ErrorAdding;
 			}
-			bool lKnown = s_Values.ContainsKey(aGUID);
 			s_Values[aGUID] = aValue;
-			return lKnown ? RDataAddResult.Updated : RDataAddResult.Added;
+			return RDataAddResult.Added;
 		}
 	}
 }

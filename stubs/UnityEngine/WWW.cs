@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Text;
 using System.Threading;
 
 namespace UnityEngine
@@ -89,15 +88,6 @@ namespace UnityEngine
 		public byte[] bytes
 		{
 			get { return m_IsDone ? m_Bytes : null; }
-		}
-
-		public string text
-		{
-			get
-			{
-				byte[] lBytes = bytes;
-				return lBytes == null ? string.Empty : Encoding.UTF8.GetString(lBytes);
-			}
 		}
 
 		/// <summary>
