@@ -184,20 +184,21 @@ public class CoreTests
 		Assert.NotSame(lFirst, lPool.Take());
 	}
 
-	[Fact]
-	public void AllalorEventRunsAHandlerAddedTwiceOnce()
-	{
-		int lCalls = 0;
-		Action<int> lHandler = a => lCalls += a;
-		AllalorEvent<int> lEvent = new AllalorEvent<int>();
-		lEvent += lHandler;
-		lEvent += lHandler;
-		lEvent.Invoke(1);
-		Assert.Equal(1, lCalls);
+	int m_Hits;
+	void OnHit(int aCount) { m_Hits += aCount; }
 
-		lEvent -= lHandler;
+	[Fact]
+	public void AllalorEventRunsAMethodGroupAddedTwiceOnceAndRemovesIt()
+	{
+		AllalorEvent<int> lEvent = new AllalorEvent<int>();
+		lEvent += OnHit;
+		lEvent += OnHit;
 		lEvent.Invoke(1);
-		Assert.Equal(1, lCalls);
+		Assert.Equal(1, m_Hits);
+
+		lEvent -= OnHit;
+		lEvent.Invoke(1);
+		Assert.Equal(1, m_Hits);
 	}
 
 	[Fact]

@@ -44,7 +44,7 @@ namespace BelmeZa
                         // listener is never called twice per Invoke.
                         foreach (var lListener in m_Delegate.GetInvocationList())
                         {
-                            if (lListener == value)
+                            if (lListener.Equals(value))
                                 return;
                         }
                     }
@@ -67,7 +67,7 @@ namespace BelmeZa
                         {
                             // Removing a listener that was never added falls through and changes
                             // nothing.
-                            if (lListener == value)
+                            if (lListener.Equals(value))
                             {
                                 m_Delegate -= value;
                                 return;
@@ -150,7 +150,7 @@ namespace BelmeZa
                     {
                         foreach (var lListener in m_Delegate.GetInvocationList())
                         {
-                            if (lListener == value)
+                            if (lListener.Equals(value))
                                 return;
                         }
                     }
@@ -168,7 +168,7 @@ namespace BelmeZa
                     {
                         foreach (var lListener in m_Delegate.GetInvocationList())
                         {
-                            if (lListener == value)
+                            if (lListener.Equals(value))
                             {
                                 m_Delegate -= value;
                                 return;
@@ -241,7 +241,7 @@ namespace BelmeZa
                     {
                         foreach (var lListener in m_Delegate.GetInvocationList())
                         {
-                            if (lListener == value)
+                            if (lListener.Equals(value))
                                 return;
                         }
                     }
@@ -259,7 +259,7 @@ namespace BelmeZa
                     {
                         foreach (var lListener in m_Delegate.GetInvocationList())
                         {
-                            if (lListener == value)
+                            if (lListener.Equals(value))
                             {
                                 m_Delegate -= value;
                                 return;
@@ -332,7 +332,7 @@ namespace BelmeZa
                     {
                         foreach (var lListener in m_Delegate.GetInvocationList())
                         {
-                            if (lListener == value)
+                            if (lListener.Equals(value))
                                 return;
                         }
                     }
@@ -350,7 +350,7 @@ namespace BelmeZa
                     {
                         foreach (var lListener in m_Delegate.GetInvocationList())
                         {
-                            if (lListener == value)
+                            if (lListener.Equals(value))
                             {
                                 m_Delegate -= value;
                                 return;
