@@ -263,6 +263,7 @@ public class LoggingTests : IDisposable
 		try
 		{
 			new UnityLogWrapper("Cheats").Warn("low fuel");
+			new UnityLogWrapper("Engine").Error("bad state", new InvalidOperationException("engine stalled"));
 			ILogger lLogger = new LoggerUnity();
 			lLogger.Log("opened", new UnityEngine.GameObject("Panel"));
 			lLogger.Error("no display");
@@ -272,7 +273,7 @@ public class LoggingTests : IDisposable
 			UnityEngine.Application.logMessageReceived -= lListener;
 		}
 
-		Assert.Equal(new[] { "Warning WARN  Cheats [] low fuel", "Log DEBUG  [] opened", "Error ERROR  [] no display" }, lTypes);
+		Assert.Equal(new[] { "Warning WARN  Cheats [] low fuel", "Error ERROR Engine [] bad state\nSystem.InvalidOperationException: engine stalled", "Log DEBUG  [] opened", "Error ERROR  [] no display" }, lTypes);
 		Assert.Contains(Printed(), l => l.Contains("WARN  Cheats [] low fuel"));
 	}
 

@@ -47,10 +47,7 @@ namespace BelmeZa {
 		}
 
 		public override void Debug(object aMessage, System.Exception aException) {
-			// The caller's message is not printed: slot 3 takes the exception's own message
-			// instead. A null aException throws NullReferenceException here before anything is
-			// logged.
-			UnityEngine.Debug.Log(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "DEBUG", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), aException.Message, aException));
+			UnityEngine.Debug.Log(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "DEBUG", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), aMessage, aException));
 		}
 
 		public override void DebugFormat(string aFormat, params object[] aArgs) {
@@ -97,8 +94,7 @@ namespace BelmeZa {
 		}
 
 		public override void Info(object aMessage, System.Exception aException) {
-			// As in Debug with an exception, aMessage is dropped and aException must not be null.
-			UnityEngine.Debug.Log(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "INFO", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), aException.Message, aException));
+			UnityEngine.Debug.Log(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "INFO", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), aMessage, aException));
 		}
 
 		public override void InfoFormat(string aFormat, params object[] aArgs) {
@@ -140,8 +136,7 @@ namespace BelmeZa {
 		}
 
 		public override void Warn(object aMessage, System.Exception aException) {
-			// aMessage is dropped here too; a null aException throws NullReferenceException.
-			UnityEngine.Debug.LogWarning(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "WARN", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), aException.Message, aException));
+			UnityEngine.Debug.LogWarning(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "WARN", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), aMessage, aException));
 		}
 
 		public override void WarnFormat(string aFormat, params object[] aArgs) {
@@ -183,9 +178,7 @@ namespace BelmeZa {
 		}
 
 		public override void Error(object aMessage, System.Exception aException) {
-			// aMessage is dropped in favour of the exception's message; aException must not be
-			// null.
-			UnityEngine.Debug.LogError(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "ERROR", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), aException.Message, aException));
+			UnityEngine.Debug.LogError(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "ERROR", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), aMessage, aException));
 		}
 
 		public override void ErrorFormat(string aFormat, params object[] aArgs) {
@@ -230,9 +223,7 @@ namespace BelmeZa {
 		}
 
 		public override void Fatal(object aMessage, System.Exception aException) {
-			// As with the other exception overloads, aException must not be null and aMessage is
-			// not printed.
-			UnityEngine.Debug.LogError(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "FATAL", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), aException.Message, aException));
+			UnityEngine.Debug.LogError(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "FATAL", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), aMessage, aException));
 		}
 
 		public override void FatalFormat(string aFormat, params object[] aArgs) {
