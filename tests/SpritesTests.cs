@@ -233,6 +233,25 @@ public class SpritesTests : IDisposable
 		Assert.True(lShown == null);
 	}
 
+	[Fact]
+	public void ImageIgloo_ClearedThenDestroyed_LeavesTheSharedSpriteToTheOtherImage()
+	{
+		AddCacheManager();
+		GameImage lCleared = new GameObject("cleared").AddComponent<GameImage>();
+		GameImage lKept = new GameObject("kept").AddComponent<GameImage>();
+		lCleared.ChangeAtlasAndSprite(m_Atlas, "plain");
+		lKept.ChangeAtlasAndSprite(m_Atlas, "plain");
+		Assert.True(Player.RunUntil(() => lCleared.sprite != null && lKept.sprite != null, 20));
+		Sprite lShared = lKept.sprite;
+		Assert.Same(lShared, lCleared.sprite);
+
+		lCleared.SpriteName = "missing";
+		Assert.Null(lCleared.sprite);
+		UnityEngine.Object.Destroy(lCleared.gameObject);
+		Player.Run(2);
+		Assert.True(lShared != null);
+	}
+
 	[Theory]
 	[InlineData(typeof(GameButton))]
 	[InlineData(typeof(GameToggle))]

@@ -89,6 +89,7 @@ namespace BelmeZa
                     m_TextureHandle.Release();
                 }
                 m_TextureHandle.LoadComplete -= TextureLoaded;
+                m_TextureHandle = null;
             }
         }
 
@@ -101,6 +102,7 @@ namespace BelmeZa
                     m_SpriteHandle.Release();
                 }
                 m_SpriteHandle.LoadComplete -= SpriteLoaded;
+                m_SpriteHandle = null;
             }
         }
 
@@ -113,6 +115,7 @@ namespace BelmeZa
                     m_SpriteStateLoader.Release();
                 }
                 m_SpriteStateLoader.LoadComplete -= SpriteStateLoaded;
+                m_SpriteStateLoader = null;
             }
         }
 
