@@ -13,6 +13,7 @@ public class CheatsGame : AbstractCheatManager
 	public static string s_Name;
 	public static int s_Heals;
 	public static bool s_SecretAllowed;
+	public static short s_Gems;
 
 	protected override List<Assembly> Assemblies
 	{
@@ -74,6 +75,12 @@ public class CheatsGame : AbstractCheatManager
 	{
 	}
 
+	[Cheat("World", "Give gems")]
+	static void GiveGems(short aCount)
+	{
+		s_Gems += aCount;
+	}
+
 	public static void ResetCheats()
 	{
 		s_Gold = 0;
@@ -81,6 +88,7 @@ public class CheatsGame : AbstractCheatManager
 		s_Name = null;
 		s_Heals = 0;
 		s_SecretAllowed = false;
+		s_Gems = 0;
 		GodMode = false;
 	}
 }

@@ -125,15 +125,17 @@ public class CheatsTests : IDisposable
 		Player.SetValue("Speed", 4.5f);
 		Player.SetValue("God mode", false);
 		Player.SetValue("Rename", "bob");
+		Player.SetValue("Give gems", "12");
 		Player.SetValue(IndexAfter("Rename", "Toggle"), true);
 		Player.Frame();
-		foreach (string lTitle in new[] { "Add gold", "Speed", "God mode", "Rename" })
+		foreach (string lTitle in new[] { "Add gold", "Speed", "God mode", "Rename", "Give gems" })
 			Player.Click(IndexAfter(lTitle, "Button", "OK"));
 		Player.Frame();
 		Assert.Equal(7, CheatsGame.s_Gold);
 		Assert.Equal(4.5f, CheatsGame.s_Speed);
 		Assert.False(CheatsGame.GodMode);
 		Assert.Equal("BOB", CheatsGame.s_Name);
+		Assert.Equal(12, CheatsGame.s_Gems);
 
 		Player.Click("Close");
 		Player.Run(2);

@@ -321,7 +321,7 @@ namespace BelmeZa
       }
       else if(aType == typeof(short) || aType == typeof(int) || aType == typeof(long))
       {
-        tResult = DisplayInt(aMethodCheat, tResult);
+        tResult = System.Convert.ChangeType(DisplayInt(aMethodCheat, tResult), aType);
       }
       else if(aType == typeof(float))
       {
@@ -356,7 +356,7 @@ namespace BelmeZa
         }
 
         // Slider values are truncated to int. Range 0..10 at 3.7 stores 3.
-        tParam = (int)GUILayout.HorizontalSlider((int)tParam, lSlider.MinSlider, lSlider.MaxSlider, SliderStyle, SliderThumbStyle, GUILayout.Width(DEFAULT_INPUT_AREA_SIZE.x * Screen.dpi));
+        tParam = (int)GUILayout.HorizontalSlider(System.Convert.ToInt32(tParam), lSlider.MinSlider, lSlider.MaxSlider, SliderStyle, SliderThumbStyle, GUILayout.Width(DEFAULT_INPUT_AREA_SIZE.x * Screen.dpi));
       }
       else
       {
