@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using BelmeZa;
 using DorreZo;
@@ -96,11 +95,6 @@ public class MovieClipTests
 		return lClip;
 	}
 
-	static T Field<T>(object aObject, string aName)
-	{
-		return (T)aObject.GetType().GetField(aName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(aObject);
-	}
-
 	static void RunFor(float aSeconds)
 	{
 		float lEnd = Time.time + aSeconds;
@@ -162,20 +156,21 @@ public class MovieClipTests
 	}
 
 	[Fact]
-	public void CustomControllerReadsBothAtlasesAndTogglesEveryTwoSeconds()
+	public void CustomControllerSwapsTheHeadAndArmBetweenBothAtlasesEveryTwoSeconds()
 	{
-		var lController = Clip(0).gameObject.AddComponent<CustomController>();
+		var lClip = Clip(0);
+		var lController = lClip.gameObject.AddComponent<CustomController>();
 		lController.asset = ScriptableObject.CreateInstance<MovieClipAsset>();
 		lController.asset.library = new MovieClipLibrary { atlas = Atlas("a", "b", "c", "d", "e", "ray/arm_r_01", "ray/head_01") };
 		Player.Frame();
+		var lSlots = SmartSingleton<MovieClipSystem>.instance.GetSlots(lClip.skeletonId);
+		Func<string> lShown = () => string.Join(" ", new[] { 2, 3 }.Select(j => lSlots[j].visuals[lSlots[j].currentDisplay]).Select(v => v.atlas.lookup.First(x => x.Value == v.regionId).Key));
 
-		Assert.Equal(new byte[] { 2, 3 }, Field<byte[]>(lController, "boneIds"));
-		Assert.Equal(new ushort[,] { { 1, 6 }, { 2, 5 } }, Field<ushort[,]>(lController, "regionIds"));
-		Assert.Equal(0, Field<byte>(lController, "id"));
+		Assert.Equal("jack/head_01 jack/arm_r_01", lShown());
 		RunFor(2f);
-		Assert.Equal(1, Field<byte>(lController, "id"));
+		Assert.Equal("ray/head_01 ray/arm_r_01", lShown());
 		RunFor(2f);
-		Assert.Equal(0, Field<byte>(lController, "id"));
+		Assert.Equal("jack/head_01 jack/arm_r_01", lShown());
 	}
 
 	[Fact]

@@ -53,9 +53,22 @@ namespace DorreZo
 			while ( true )
 			{
 				yield return wait;
-				// Toggles id between 0 and 1 every two seconds, matching the column index of
-				// regionIds and atlases.
+				// Toggles id between 0 and 1 every two seconds, then puts column id of regionIds and
+				// atlases on the visual each of the two bones' slots displays.
 				id = id == 0 ? (byte) 1 : (byte) 0;
+
+				var slots = SmartSingleton<MovieClipSystem>.instance.GetSlots( mc.skeletonId );
+
+				for ( int b = 0; b < boneIds.Length; b++ )
+				{
+					var slot = slots[ boneIds[ b ] ];
+
+					if ( slot.currentDisplay == -1 )
+						continue;
+
+					slot.visuals[ slot.currentDisplay ].regionId = regionIds[ b, id ];
+					slot.visuals[ slot.currentDisplay ].atlas = atlases[ id ];
+				}
 			}
 		}
 	}
