@@ -27,9 +27,10 @@ public class BundlesTests : IDisposable
 	private int m_Begins;
 	private int m_Ends;
 
-	/// <summary>The asset the bundle holds, and its bytes.</summary>
+	/// <summary>The asset the bundle holds, the bundle's bytes and the version Publish serves them as.</summary>
 	private readonly RData m_InBundle = new RData("guid-hello", "hello", "Texts/hello", "hello", typeof(TextAsset).FullName);
-	private readonly byte[] m_Bundle = Bundle("hello", "Hello from the bundle");
+	private byte[] m_Bundle = Bundle("hello", "Hello from the bundle");
+	private int m_Version = 1;
 
 	public BundlesTests()
 	{
@@ -103,14 +104,15 @@ public class BundlesTests : IDisposable
 		}
 	}
 
-	/// <summary>Serves the bundle at V1/pack-1.assetbundle and a manifest listing it with aMD5 (and aRemoved as removed bundles).</summary>
+	/// <summary>Serves the bundle at V{version}/pack-{version}.assetbundle and a manifest listing it with aMD5 (and aRemoved as removed bundles).</summary>
 	private BundleInfos Publish(string aMD5, params string[] aRemoved)
 	{
-		BundleInfos lInfo = new BundleInfos("pack-1.assetbundle", 1, m_Bundle.Length, aMD5, false, 0, null,
+		string lPath = "pack-" + m_Version + ".assetbundle";
+		BundleInfos lInfo = new BundleInfos(lPath, m_Version, m_Bundle.Length, aMD5, false, 0, null,
 			new List<BundleData> { new BundleData(m_InBundle) });
 		AssetBundleData lManifest = new AssetBundleData();
 		lManifest.m_AssetBundleInfos.Add(lInfo);
-		lManifest.m_BundleVersion = 1;
+		lManifest.m_BundleVersion = m_Version;
 		lManifest.m_RemovedBundles.AddRange(aRemoved);
 		lManifest.ComputeSize();
 		using (MemoryStream lStream = new MemoryStream())
@@ -119,7 +121,7 @@ public class BundlesTests : IDisposable
 			OptzSerializerClass<AssetBundleData>.Write(lWriter, lManifest);
 			m_Server.Put(MANIFEST, lStream.ToArray());
 		}
-		m_Server.Put(BUNDLE, m_Bundle);
+		m_Server.Put("/bundles/V" + m_Version + "/" + lPath, m_Bundle);
 		return lInfo;
 	}
 
@@ -166,7 +168,7 @@ public class BundlesTests : IDisposable
 	#endregion
 
 	[Fact]
-	public void CheckForUpdatesThenUpdateAllBundleStoresTheBundleForTheNextStart()
+	public void CheckForUpdatesThenUpdateAllBundleStoresTheBundleForTheNextStartAndReplacesItWithItsNewVersion()
 	{
 		Publish();
 		ResourcesLoader lLoader = NewLoader();
@@ -191,6 +193,17 @@ public class BundlesTests : IDisposable
 		Assert.True(lNext.IsBundleAvailable("pack"));
 		Assert.True(m_InBundle.IsAvailable);
 		Assert.Equal(1, m_Server.Requests(BUNDLE));
+
+		m_Version = 2;
+		m_Bundle = Bundle("hello", "Hello from version 2");
+		Publish();
+		lNext.CheckForUpdates(m_Settings);
+		RunUntil(() => m_Checks == 2);
+		lNext.UpdateAllBundle();
+		RunUntil(() => m_Ends == 2);
+		Assert.Empty(m_Errors);
+		Await(lNext, m_InBundle.Load());
+		Assert.Equal("Hello from version 2", ((TextAsset)m_InBundle.target).text);
 	}
 
 	[Fact]

@@ -828,9 +828,9 @@ namespace BelmeZa
 			bool stopTheUpdate = false;
 			foreach(KeyValuePair<string, BundleInfos> pair in a_AssetbundleUpdate.m_BundlesInfoToUpdate)
 			{
-				// Skip the bundles we already have, unless their linked streamed scene still has to be downloaded
+				// Skip the bundles we already have in this version, unless their linked streamed scene still has to be downloaded
 				if(string.IsNullOrEmpty(pair.Value.m_MD5) ||
-				   (_bundlesInfo.ContainsKey(pair.Key) && _bundlesInfo[pair.Key].Valid))
+				   !ShouldWeUpdateThisBundle(pair.Key, pair.Value))
 				{
 					if(!pair.Value.m_LinkedToStreamedScene ||
 					   (_bundlesInfo.ContainsKey(pair.Key + s_StreamedSceneTag) &&
@@ -1390,8 +1390,9 @@ namespace BelmeZa
 		{
 			foreach(KeyValuePair<string, BundleInfos> pair in a_UpdateContent.m_BundlesInfoToUpdate)
 			{
-				// Don't update assetBundle that have been downloaded to avoid a crash, we will have to restart the game to update these ones
-				if(!_bundlesInfo.ContainsKey(pair.Key) || !_bundlesInfo[pair.Key].Valid)
+				// Don't replace an assetBundle that is open now to avoid a crash, its download waits in the temp folder for the next update
+				if(!_bundlesInfo.ContainsKey(pair.Key) || !_bundlesInfo[pair.Key].Valid ||
+				   (!_openedBundles.ContainsKey(pair.Key) && ShouldWeUpdateThisBundle(pair.Key, pair.Value)))
 				{
 					// Update the BundleInfo and ResourceInfo
 					UpdateResourcesInfos(pair.Key, pair.Value);
