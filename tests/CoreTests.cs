@@ -335,6 +335,11 @@ public class CoreTests
 		Assert.Same(lRoot.transform, lRoot.transform.FindChildByNameExt("root"));
 		Assert.Null(lRoot.transform.FindChildByNameExt("Leaf"));
 
+		lRoot.SetLayerOnChildrenExt(new LayerMask { value = 1 << 4 });
+		Assert.Equal(4, lLeaf.layer);
+		lRoot.transform.SetLayerOnChildren(new LayerMask { value = 1 << 5 }, false);
+		Assert.Equal(new[] { 4, 5 }, new[] { lRoot.layer, lLeaf.layer });
+
 		Host lHost = lLeaf.AddComponent<Host>();
 		Object.Destroy(lLeaf);
 		Assert.False(lHost.IsDestroyedExt());
@@ -344,6 +349,8 @@ public class CoreTests
 
 		Assert.Equal("#FF0000FF", Color.red.ToColorTagExt());
 		Assert.Equal("#00800080", new Color(0f, 0.5f, 0f, 0.5f).ToColorTagExt());
+
+		Assert.Null((AttributeTargets.Class | AttributeTargets.Struct).GetAttributeExt<ObsoleteAttribute>());
 
 		int lCalls = 0;
 		Action lAction = null;

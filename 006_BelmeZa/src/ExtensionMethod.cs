@@ -15,10 +15,12 @@ namespace BelmeZa
         public static T AddComponentIfMissing<T>(this GameObject aGo)
             where T : Component
         {
-            // The ?? falls back to AddComponent only when GetComponent gives a C# null, so the
-            // result is the existing component when one is there.
-            var component = aGo.GetComponent<T>() ??
-                            aGo.AddComponent<T>();
+            // Unity's == also treats a missing or destroyed component as null, so a new one is
+            // added in that case too.
+            var component = aGo.GetComponent<T>();
+            if(component == null) {
+                component = aGo.AddComponent<T>();
+            }
 
             return component;
         }
@@ -40,16 +42,21 @@ namespace BelmeZa
 
         [Obsolete("Moved to BelmeZa.Extension.unity.TransformExtension.SetLayerOnChildrenExt")]
         public static void SetLayerOnChildren(this Transform aTarget, LayerMask aLayerMask, bool aSetOnSelfToo = true) {
-            // A LayerMask value here is passed straight through as the layer number, so the caller
-            // must give a mask whose value equals the layer index, not a bit mask.
-            aTarget.SetLayerOnChildren(aLayerMask.value, aSetOnSelfToo);
+            // The mask's highest set bit is the layer number.
+            int vLayer = 0;
+            while(((uint)aLayerMask.value >> vLayer) > 1) {
+                vLayer++;
+            }
+            aTarget.SetLayerOnChildren(vLayer, aSetOnSelfToo);
         }
 
         [Obsolete("Moved to BelmeZa.Extension.unity.TransformExtension.SetLayerOnChildrenExt")]
         public static void SetLayerOnChildren(this Transform aTarget, string aLayerName, bool aSetOnSelfToo = true) {
-            // NameToLayer returns -1 for an unknown name, and that -1 is passed on as the layer to
-            // set.
-            aTarget.SetLayerOnChildren(LayerMask.NameToLayer(aLayerName), aSetOnSelfToo);
+            // NameToLayer returns -1 for an unknown name, and then no layer is set.
+            int vLayer = LayerMask.NameToLayer(aLayerName);
+            if(vLayer >= 0) {
+                aTarget.SetLayerOnChildren(vLayer, aSetOnSelfToo);
+            }
         }
 
         [Obsolete("Moved to BelmeZa.Extension.unity.TransformExtension.SetLayerOnChildrenExt")]

@@ -92,9 +92,9 @@ namespace BelmeZa.Extension.Dotnet {
         public static T GetAttributeExt<T>(this System.Enum aEnumValue) where T : System.Attribute {
             System.Type enumType = aEnumValue.GetType();
             // The field is looked up by the value's name. A value with no single named member has
-            // no matching field.
+            // no matching field, and then no attribute.
             System.Reflection.FieldInfo field = enumType.GetField(aEnumValue.ToString());
-            return FieldInfoExtension.GetCustomAttributeExt<T>(field, false);
+            return field != null ? FieldInfoExtension.GetCustomAttributeExt<T>(field, false) : null;
         }
     }
     public static class FieldInfoExtension {
@@ -515,12 +515,19 @@ namespace BelmeZa.Extension.Unity {
     }
     public static class TransformExtension {
         public static void SetLayerOnChildrenExt(this UnityEngine.Transform aTarget, UnityEngine.LayerMask aLayerMask, bool aSetOnSelfToo = true) {
-            // The mask's raw value is passed on as the layer number.
-            SetLayerOnChildrenExt(aTarget, aLayerMask.value, aSetOnSelfToo);
+            // The mask's highest set bit is the layer number.
+            int layer = 0;
+            while (((uint)aLayerMask.value >> layer) > 1) {
+                layer++;
+            }
+            SetLayerOnChildrenExt(aTarget, layer, aSetOnSelfToo);
         }
         public static void SetLayerOnChildrenExt(this UnityEngine.Transform aTarget, string aLayerName, bool aSetOnSelfToo = true) {
-            // NameToLayer returns -1 for an unknown name, and that -1 is passed on.
-            SetLayerOnChildrenExt(aTarget, UnityEngine.LayerMask.NameToLayer(aLayerName), aSetOnSelfToo);
+            // NameToLayer returns -1 for an unknown name, and then no layer is set.
+            int layer = UnityEngine.LayerMask.NameToLayer(aLayerName);
+            if (layer >= 0) {
+                SetLayerOnChildrenExt(aTarget, layer, aSetOnSelfToo);
+            }
         }
         public static void SetLayerOnChildrenExt(this UnityEngine.Transform aTarget, int aLayerValue, bool aSetOnSelfToo = true) {
             if (aSetOnSelfToo) {
