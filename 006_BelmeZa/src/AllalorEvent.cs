@@ -84,9 +84,10 @@ namespace BelmeZa
         /// </summary>
         public void Invoke(T1 aArg1)
         {
-            if (m_Delegate != null)
+            var lDelegate = m_Delegate;
+            if (lDelegate != null)
             {
-                m_Delegate(aArg1);
+                lDelegate(aArg1);
             }
         }
 
@@ -181,9 +182,10 @@ namespace BelmeZa
 
         public void Invoke(T1 aArg1, T2 aArg2)
         {
-            if (m_Delegate != null)
+            var lDelegate = m_Delegate;
+            if (lDelegate != null)
             {
-                m_Delegate(aArg1, aArg2);
+                lDelegate(aArg1, aArg2);
             }
         }
 
@@ -272,9 +274,10 @@ namespace BelmeZa
 
         public void Invoke(T1 aArg1, T2 aArg2, T3 aArg3)
         {
-            if (m_Delegate != null)
+            var lDelegate = m_Delegate;
+            if (lDelegate != null)
             {
-                m_Delegate(aArg1, aArg2, aArg3);
+                lDelegate(aArg1, aArg2, aArg3);
             }
         }
 
@@ -363,9 +366,10 @@ namespace BelmeZa
 
         public void Invoke(T1 aArg1, T2 aArg2, T3 aArg3, T4 aArg4)
         {
-            if (m_Delegate != null)
+            var lDelegate = m_Delegate;
+            if (lDelegate != null)
             {
-                m_Delegate(aArg1, aArg2, aArg3, aArg4);
+                lDelegate(aArg1, aArg2, aArg3, aArg4);
             }
         }
 
