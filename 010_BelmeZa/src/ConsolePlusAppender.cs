@@ -36,7 +36,8 @@ namespace BelmeZa {
 
         private FixFlags m_MFixFlags;
 
-        ~ConsolePlusAppender() {
+        ///Stop following the events when log4net closes the appender, so it can be released.
+        protected override void OnClose() {
             Log4NetListener.OnGetLoggerNames -= GetCurrentLoggerNames;
 
             ILoggerRepository lLoggerRepo = LogManager.GetRepository(typeof(ConsolePlusAppender).GetAssemblyExt());

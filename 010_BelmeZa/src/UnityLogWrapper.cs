@@ -76,15 +76,15 @@ namespace BelmeZa {
 
 		// Unity specific
 		public override void Debug(object aMessage, UnityEngine.Object context) {
-			// The context object is not passed to Unity's context argument, so clicking the
-			// console entry will not select it; the wrapper's ToString supplies the message text.
-			UnityEngine.Debug.Log(string.Format(MESSAGE_LAYOUT, "DEBUG", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context)));
+			// The context object is passed to Unity's context argument, so clicking the console
+			// entry selects it; the wrapper's ToString supplies the message text.
+			UnityEngine.Debug.Log(string.Format(MESSAGE_LAYOUT, "DEBUG", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context)), context);
 		}
 
 		// Unity specific
 		public override void Debug(object aMessage, UnityEngine.Object context, System.Exception aException) {
 			// The wrapped message goes in slot 3 and the whole exception in slot 4.
-			UnityEngine.Debug.Log(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "DEBUG", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context), aException));
+			UnityEngine.Debug.Log(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "DEBUG", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context), aException), context);
 		}
 		#endregion
 
@@ -119,12 +119,12 @@ namespace BelmeZa {
 
 		// Unity specific
 		public override void Info(object aMessage, UnityEngine.Object context) {
-			UnityEngine.Debug.Log(string.Format(MESSAGE_LAYOUT, "INFO", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context)));
+			UnityEngine.Debug.Log(string.Format(MESSAGE_LAYOUT, "INFO", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context)), context);
 		}
 
 		// Unity specific
 		public override void Info(object aMessage, UnityEngine.Object context, System.Exception aException) {
-			UnityEngine.Debug.Log(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "INFO", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context), aException));
+			UnityEngine.Debug.Log(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "INFO", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context), aException), context);
 		}
 		#endregion
 
@@ -161,12 +161,12 @@ namespace BelmeZa {
 
 		// Unity specific
 		public override void Warn(object aMessage, UnityEngine.Object context) {
-			UnityEngine.Debug.LogWarning(string.Format(MESSAGE_LAYOUT, "WARN", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context)));
+			UnityEngine.Debug.LogWarning(string.Format(MESSAGE_LAYOUT, "WARN", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context)), context);
 		}
 
 		// Unity specific
 		public override void Warn(object aMessage, UnityEngine.Object context, System.Exception aException) {
-			UnityEngine.Debug.LogWarning(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "WARN", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context), aException));
+			UnityEngine.Debug.LogWarning(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "WARN", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context), aException), context);
 		}
 		#endregion
 
@@ -203,12 +203,12 @@ namespace BelmeZa {
 
 		// Unity specific
 		public override void Error(object aMessage, UnityEngine.Object context) {
-			UnityEngine.Debug.LogError(string.Format(MESSAGE_LAYOUT, "ERROR", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context)));
+			UnityEngine.Debug.LogError(string.Format(MESSAGE_LAYOUT, "ERROR", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context)), context);
 		}
 
 		// Unity specific
 		public override void Error(object aMessage, UnityEngine.Object context, System.Exception aException) {
-			UnityEngine.Debug.LogError(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "ERROR", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context), aException));
+			UnityEngine.Debug.LogError(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "ERROR", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context), aException), context);
 		}
 		#endregion
 
@@ -248,12 +248,12 @@ namespace BelmeZa {
 
 		// Unity specific
 		public override void Fatal(object aMessage, UnityEngine.Object context) {
-			UnityEngine.Debug.LogError(string.Format(MESSAGE_LAYOUT, "FATAL", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context)));
+			UnityEngine.Debug.LogError(string.Format(MESSAGE_LAYOUT, "FATAL", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context)), context);
 		}
 
 		// Unity specific
 		public override void Fatal(object aMessage, UnityEngine.Object context, System.Exception aException) {
-			UnityEngine.Debug.LogError(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "FATAL", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context), aException));
+			UnityEngine.Debug.LogError(string.Format(MESSAGE_LAYOUT_WITH_EXCEPTION, "FATAL", m_LoggerName, LogUtils.GetStackFrameLocation(mDeclaringTypeName), new LogMessageWithContext(aMessage, context), aException), context);
 		}
 		#endregion
 	}
