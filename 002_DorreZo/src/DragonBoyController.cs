@@ -15,8 +15,7 @@ namespace DorreZo
 		private RuntimeMovieClip mc;
 		private byte shirtBoneId;
 		/// <summary>
-		/// The same index walks names in OnLoopCompleted and is reset against regionId.Length in
-		/// Tick, so both sequences share and reset one counter.
+		/// Walks names in OnLoopCompleted; Tick keeps its own index against regionId.Length.
 		/// </summary>
 		private int i;
 
@@ -57,12 +56,13 @@ namespace DorreZo
 
 		IEnumerator Tick( )
 		{
+			int r = 0;
 			while ( true )
 			{
 				yield return new WaitForSeconds( 0.5f );
 
-				if ( i >= regionId.Length )
-					i = 0;
+				if ( r >= regionId.Length )
+					r = 0;
 
 				mc.NextAnim( -1, -1, -1 );
 			}

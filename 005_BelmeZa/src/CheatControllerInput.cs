@@ -41,7 +41,7 @@ namespace BelmeZa
                 return;
             }
             // Takes EventSystem focus so that submit, cancel and move events reach this object.
-            // The previous selection is restored in OnDestroy.
+            // The previous selection is restored in OnDestroy, while an event system is left.
             OnFocusChanged(true);
             SetupVirtualKeyboard();
         }
@@ -78,7 +78,7 @@ namespace BelmeZa
                 m_LastFocusGo = EventSystem.current.currentSelectedGameObject;
                 EventSystem.current.SetSelectedGameObject(gameObject);
             }
-            else
+            else if (EventSystem.current)
             {
                 EventSystem.current.SetSelectedGameObject(m_LastFocusGo);
             }

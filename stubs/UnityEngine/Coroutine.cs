@@ -29,6 +29,17 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Waits the given seconds of unscaled time (frames at their unscaled step).</summary>
+	public sealed class WaitForSecondsRealtime : YieldInstruction
+	{
+		internal readonly float m_Seconds;
+
+		public WaitForSecondsRealtime(float aSeconds)
+		{
+			m_Seconds = aSeconds;
+		}
+	}
+
 	/// <summary>Yielding it waits until isDone.</summary>
 	public class AsyncOperation : YieldInstruction
 	{

@@ -488,6 +488,11 @@ namespace UnityEngine
 			{
 				aRoutine.m_WaitUntil = Time.s_Time + lWait.m_Seconds;
 			}
+			WaitForSecondsRealtime lRealtime = aRoutine.m_Current as WaitForSecondsRealtime;
+			if (lRealtime != null)
+			{
+				aRoutine.m_WaitUntil = Time.s_UnscaledTime + lRealtime.m_Seconds;
+			}
 		}
 
 		static bool IsReady(Coroutine aRoutine)
@@ -500,6 +505,10 @@ namespace UnityEngine
 			if (lCurrent is WaitForSeconds)
 			{
 				return Time.s_Time + 1e-6 >= aRoutine.m_WaitUntil;
+			}
+			if (lCurrent is WaitForSecondsRealtime)
+			{
+				return Time.s_UnscaledTime + 1e-6 >= aRoutine.m_WaitUntil;
 			}
 			if (lCurrent is Coroutine)
 			{

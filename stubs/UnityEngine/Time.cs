@@ -6,6 +6,7 @@ namespace UnityEngine
 		/// <summary>Seconds of one frame (50 frames a second).</summary>
 		internal const float FRAME_STEP = 0.02f;
 		internal static double s_Time;
+		internal static double s_UnscaledTime;
 		static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
 
 		public static float timeScale { get; set; } = 1f;
@@ -35,12 +36,14 @@ namespace UnityEngine
 			frameCount++;
 			deltaTime = FRAME_STEP * timeScale;
 			s_Time += deltaTime;
+			s_UnscaledTime += FRAME_STEP;
 		}
 
 		internal static void Clear()
 		{
 			frameCount = 0;
 			s_Time = 0;
+			s_UnscaledTime = 0;
 			deltaTime = 0f;
 			timeScale = 1f;
 		}
