@@ -311,6 +311,11 @@ public class SaveTests : IDisposable
 		SaveMethodQuick lQuick = ProfileManager.InstanceQuick;
 		Slot lSlot = new Slot { m_Text = "web" };
 		lQuick.Register("Web", lSlot.Load, lSlot.Save, lSlot.Reset, 4);
+		SaveMethodAdvanced lAdvanced = ProfileManager.InstanceAdvanced;
+		Slot lA = new Slot { m_Text = "a1" };
+		Slot lB = new Slot { m_Text = "b1" };
+		lAdvanced.Register(new SaveMethodGlobal.RegistrationInfo("/", "Hero", "A", lA.Load, lA.Save, lA.Reset, 1, false, false));
+		lAdvanced.Register(new SaveMethodGlobal.RegistrationInfo("/", "Hero", "B", lB.Load, lB.Save, lB.Reset, 1, false, false));
 		try
 		{
 			string lPath = lManager.Persistent + "/Web_Qu.svg";
@@ -333,10 +338,23 @@ public class SaveTests : IDisposable
 			Assert.Equal(EDeleteResult.Success, lQuick.DeleteFile("Web", false));
 			Assert.False(PlayerPrefs.HasKey(lPath + "QuickManagerId"));
 			Assert.Equal(EFileExistsResult.FileNotFound, lQuick.FileExists("Web", false));
+
+			// A partial save or load touches only its manager's block.
+			Assert.Equal(ESaveResult.Success, lAdvanced.SaveDataToFile("/", "Hero", false));
+			lA.m_Text = "a2";
+			lB.m_Text = "b2";
+			Assert.Equal(ESaveResult.Success, lAdvanced.SavePartialFile("/", "Hero", "A", false));
+			lA.m_Text = null;
+			Assert.Equal(ELoadResult.Success, lAdvanced.LoadPartialFromFile("/", "Hero", "A", false));
+			Assert.Equal(new[] { "a2", "b2" }, new[] { lA.m_Text, lB.m_Text });
+			Assert.Equal(ELoadResult.Success, lAdvanced.LoadDataFromFile("/", "Hero", false));
+			Assert.Equal(new[] { "a2", "b1" }, new[] { lA.m_Text, lB.m_Text });
 		}
 		finally
 		{
 			lQuick.Unregister("Web");
+			lAdvanced.Unregister("/", "Hero", "A", false);
+			lAdvanced.Unregister("/", "Hero", "B", false);
 		}
 	}
 }

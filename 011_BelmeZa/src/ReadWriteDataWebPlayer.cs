@@ -67,7 +67,7 @@ public class ReadWriteDataWebPlayer : ISaveLoadMethods
     public BelmeZa.ESaveResult SavePartialToFile(string aPath, string aManagerId, List<SaveMethodGlobal.RegistrationInfo> aRegsData)
     {
         // Not efficient but do the job
-        return SaveToFile(aPath, aRegsData);
+        return SaveToFile(aPath, aRegsData.FindAll(aReg => aReg.m_ManagerId == aManagerId));
     }
 
     // --------------------------------------------
@@ -136,7 +136,7 @@ public class ReadWriteDataWebPlayer : ISaveLoadMethods
     public BelmeZa.ELoadResult LoadPartialFromFile(string aPath, string aManagerId, List<SaveMethodGlobal.RegistrationInfo> aRegsData)
     {
         // Not efficient but do the job
-        return LoadFromFile(aPath, aRegsData);
+        return LoadFromFile(aPath, aRegsData.FindAll(aReg => aReg.m_ManagerId == aManagerId));
     }
 
     // --------------------------------------------
