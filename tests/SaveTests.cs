@@ -278,6 +278,11 @@ public class SaveTests : IDisposable
 			lSlot.m_Text = null;
 			Assert.Equal(ELoadResult.Success, lQuick.LoadDataFromFile("Crypt"));
 			Assert.Equal("second", lSlot.m_Text);
+
+			// The main file gone, the save still goes ahead and the copy stays.
+			File.Delete(lFile);
+			Assert.Equal(ESaveResult.Success, lQuick.SaveDataToFile("Crypt"));
+			Assert.Equal(lFirst, Decrypt(File.ReadAllBytes(lCopy)));
 		}
 		finally
 		{

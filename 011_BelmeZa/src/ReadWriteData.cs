@@ -347,7 +347,7 @@ public class ReadWriteData : ISaveLoadMethods
 		{
 			ObreVik.IO.File.Delete(nNewPath);
 			ObreVik.IO.File.Copy(aPath, nNewPath, false);
-			ObreVik.CurrentDevice.SetNoCloudBackupFlag(aPath);
+			ObreVik.CurrentDevice.SetNoCloudBackupFlag(nNewPath);
 		}
 
 		// we save the file...
