@@ -224,7 +224,9 @@ public class SpritesTests : IDisposable
 		Assert.Equal(8, lPadded.height);
 		Assert.Equal(new Rect(0, 0, 7, 8), lImage.sprite.rect);
 		Assert.Equal(0f, lPadded.GetPixel(0, 0).a);
-		Assert.True(Near(m_Sheet.GetPixel(10, 0), lPadded.GetPixel(2, 3)));
+		// Rows count from the bottom: 1 row of bottom padding under the content, 3 of top over it.
+		Assert.True(Near(m_Sheet.GetPixel(10, 0), lPadded.GetPixel(2, 1)));
+		Assert.Equal(0f, lPadded.GetPixel(2, 5).a);
 
 		// Destroying the image releases its sprite, the last use of it.
 		Sprite lShown = lImage.sprite;

@@ -105,7 +105,7 @@ namespace BelmeZa
 				var cols = new Color32[lTotalWidth * lTotalHeight];
 				
 				
-				var lSpriteRect = new Rect( aSpriteData.m_PaddingLeft, aSpriteData.m_PaddingTop, aSpriteData.m_UVWidth, aSpriteData.m_UVHeight );
+				var lSpriteRect = new Rect( aSpriteData.m_PaddingLeft, aSpriteData.m_PaddingBottom, aSpriteData.m_UVWidth, aSpriteData.m_UVHeight );
 				for( var ix = 0; ix<lTotalWidth; ++ix )
 				{
 					for ( var iy = 0; iy<lTotalHeight; ++iy )
@@ -114,7 +114,7 @@ namespace BelmeZa
 						// left 2 maps ix 2 to atlas column m_UVPosX + 0.
 						if ( lSpriteRect.Contains( new Vector2( ix, iy ) ) )
 						{
-							var col = aSourceTexture.GetPixel( aSpriteData.m_UVPosX + (ix-aSpriteData.m_PaddingLeft), aSpriteData.m_UVPosY + (iy-aSpriteData.m_PaddingTop) );
+							var col = aSourceTexture.GetPixel( aSpriteData.m_UVPosX + (ix-aSpriteData.m_PaddingLeft), aSpriteData.m_UVPosY + (iy-aSpriteData.m_PaddingBottom) );
 							cols[iy*lTotalWidth + ix] = col;
 						}
 						else
