@@ -338,6 +338,32 @@ public class SpritesTests : IDisposable
 	}
 
 	[Fact]
+	public void LinkImageAndTextColorLink_Destroyed_NoLongerFollowTheButton()
+	{
+		GameObject lButtonObject = new GameObject("button");
+		lButtonObject.AddComponent<Image>();
+		lButtonObject.AddComponent<GameButton>();
+		GameObject lIcon = new GameObject("icon");
+		lIcon.transform.SetParent(lButtonObject.transform, false);
+		GameLinkImage lLinkImage = lIcon.AddComponent<GameLinkImage>();
+		CanvasRenderer lIconRenderer = lLinkImage.canvasRenderer;
+		GameObject lLabel = new GameObject("label");
+		lLabel.SetActive(false);
+		Text lText = lLabel.AddComponent<Text>();
+		TextColorLink lTextLink = lLabel.AddComponent<TextColorLink>();
+		lTextLink.m_Link = lButtonObject;
+		lLabel.SetActive(true);
+
+		UnityEngine.Object.Destroy(lLinkImage);
+		UnityEngine.Object.Destroy(lTextLink);
+		Player.Run(2);
+		Player.PointerDown(lButtonObject);
+		Player.Run(10);
+		Assert.True(Near(Color.white, lIconRenderer.GetColor()));
+		Assert.True(Near(Color.white, lText.canvasRenderer.GetColor()));
+	}
+
+	[Fact]
 	public void SpriteRendererIgloo_PutsTheSpriteOnTheRenderer_WithTheAlignmentsPivot()
 	{
 		AddCacheManager();

@@ -43,6 +43,15 @@ namespace BelmeZa
             Link.StateUpdated += LinkOnStateUpdated;
         }
 
+        protected void OnDestroy()
+        {
+            if (Link != null)
+            {
+                Link.StateUpdated -= LinkOnStateUpdated;
+            }
+            base.OnDestroy();
+        }
+
         /// <summary>
         /// States outside the four known ones keep the previous colour, but ColorUpdated still
         /// applies it again.

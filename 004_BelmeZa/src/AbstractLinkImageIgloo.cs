@@ -91,6 +91,12 @@ namespace BelmeZa
             if (m_Selectable.IsNotNullExt()) m_Selectable.StateUpdated += this.UpdateStateSprite;
         }
 
+        protected override void OnDestroy()
+        {
+            if (m_Selectable.IsNotNullExt()) m_Selectable.StateUpdated -= this.UpdateStateSprite;
+            base.OnDestroy();
+        }
+
         /// <summary>
         /// Without a linked selectable nothing is refreshed, not even the base image.
         /// </summary>
