@@ -378,4 +378,24 @@ public class SpritesTests : IDisposable
 		Assert.Equal(new Vector2(0f, 4f), lSpriteRenderer.sprite.pivot);
 		Assert.Equal(200f, lSpriteRenderer.sprite.pixelsPerUnit);
 	}
+
+	[Fact]
+	public void SpriteRendererAndImageIgloo_EnabledWithoutAtlas_ShowTheirSerializedSpriteOnceTheAtlasIsSet()
+	{
+		AddCacheManager();
+		GameObject lObject = new GameObject("renderer");
+		lObject.SetActive(false);
+		GameSpriteRenderer lRenderer = lObject.AddComponent<GameSpriteRenderer>();
+		lRenderer.m_SpriteName = "plain";
+		GameImage lImage = new GameObject("image").AddComponent<GameImage>();
+		lImage.enabled = false;
+		lImage.m_SpriteName = "plain";
+		lObject.SetActive(true);
+		lImage.enabled = true;
+		lRenderer.ChangeAtlas(m_Atlas);
+		lImage.ChangeAtlas(m_Atlas);
+		SpriteRenderer lSpriteRenderer = lRenderer.GetComponent<SpriteRenderer>();
+		Assert.True(Player.RunUntil(() => lSpriteRenderer.sprite.texture == m_Sheet && lImage.sprite != null, 20));
+		Assert.Equal(new Rect(0, 0, 4, 4), lImage.sprite.rect);
+	}
 }

@@ -185,11 +185,16 @@ namespace BelmeZa
             m_SpriteData = null;
         }
 
+        /// <summary>
+        /// A null atlas keeps the sprite name for the next atlas.
+        /// </summary>
         private void OnAtlasChanged()
         {
             if (Atlas.IsNullExt())
             {
+                String spriteName = m_SpriteName;
                 ClearSprite();
+                m_SpriteName = spriteName;
                 SetAllDirty();
                 if (m_SpriteController.IsNotNullExt())
                 {

@@ -117,13 +117,15 @@ namespace BelmeZa
 
         /// <summary>
         /// A null atlas clears the sprite before releasing the texture, so the sprite handle is
-        /// dropped while its texture is still held.
+        /// dropped while its texture is still held. The name is kept for the next atlas.
         /// </summary>
         private void OnAtlasChanged()
         {
             if (Atlas.IsNullExt())
             {
+                string spriteName = m_SpriteName;
                 ClearSprite();
+                m_SpriteName = spriteName;
                 if (m_SpriteController.IsNotNullExt())
                 {
                     m_SpriteController.ReleaseAtlasTexture();
