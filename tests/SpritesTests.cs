@@ -398,4 +398,13 @@ public class SpritesTests : IDisposable
 		Assert.True(Player.RunUntil(() => lSpriteRenderer.sprite.texture == m_Sheet && lImage.sprite != null, 20));
 		Assert.Equal(new Rect(0, 0, 4, 4), lImage.sprite.rect);
 	}
+
+	[Fact]
+	public void SpriteData_CopyFrom_CopiesTheRotation()
+	{
+		SpriteData lSource = new SpriteData { m_Name = "rotated", m_Rotation = new Vector3(0f, 0f, 90f) };
+		SpriteData lCopy = new SpriteData();
+		lCopy.CopyFrom(lSource);
+		Assert.True(lCopy.IsEqual(lSource));
+	}
 }

@@ -126,9 +126,6 @@ namespace BelmeZa
 			m_BorderTop = aTop;
 		}
 
-		/// <summary>
-		/// m_Rotation is not copied, although IsEqual compares it.
-		/// </summary>
 		public void CopyFrom(SpriteData aSpriteData)
 		{
 			m_Name = aSpriteData.m_Name;
@@ -147,6 +144,7 @@ namespace BelmeZa
 			m_PaddingRight = aSpriteData.m_PaddingRight;
 			m_PaddingTop = aSpriteData.m_PaddingTop;
 			m_PaddingBottom = aSpriteData.m_PaddingBottom;
+			m_Rotation = aSpriteData.m_Rotation;
 		}
 
 		public void CopyBorderFrom(SpriteData aSpriteData)
