@@ -137,7 +137,7 @@ namespace BelmeZa
 		public static void ClearCache()
 		{
 			// Releasing drops one use per handle; a handle whose count then reaches zero unloads
-			// its texture. The renderer sprite table is not cleared here.
+			// its texture.
 			foreach (AtlasMakerCacheTextureHandle value in s_TextureHandles.Values)
 			{
 				value.Release();
@@ -148,6 +148,11 @@ namespace BelmeZa
 				value2.ReleaseAll();
 			}
 			s_SpriteVariationHandles.Clear();
+			foreach (ICacheSpriteHandleStorage value3 in s_SpriteRendererVariationHandles.Values)
+			{
+				value3.ReleaseAll();
+			}
+			s_SpriteRendererVariationHandles.Clear();
 		}
 
 		private static AtlasMakerCacheSpriteHandle FindOrCreateSpriteHandle(SpriteData aSpriteData, Texture2D aTexture, float aPixelPerUnit, bool aHorizontalFlip, bool aVerticalFlip)
@@ -382,7 +387,12 @@ namespace BelmeZa
 				yield break;
 			}
 			yield return AtlasData.m_Texture.Load();
-			// A failed texture load still reports Loaded with a null texture.
+			if ((AtlasData.m_Texture.target as Texture2D) == null)
+			{
+				SetState(AtlasMakerCache.AtlasMakerCacheState.Error);
+				SafeInvokeLoadComplete();
+				yield break;
+			}
 			SetTexture(AtlasData.m_Texture.target as Texture2D);
 			AtlasData.m_Texture.Dispose();
 			SafeInvokeLoadComplete();
