@@ -31,6 +31,8 @@ public class BundlesTests : IDisposable
 	private readonly RData m_InBundle = new RData("guid-hello", "hello", "Texts/hello", "hello", typeof(TextAsset).FullName);
 	private byte[] m_Bundle = Bundle("hello", "Hello from the bundle");
 	private int m_Version = 1;
+	/// <summary>When set, the bundle is linked to this streamed scene, served at V{version}/pack-{version}.unity3d.</summary>
+	private byte[] m_Scene;
 
 	public BundlesTests()
 	{
@@ -104,11 +106,12 @@ public class BundlesTests : IDisposable
 		}
 	}
 
-	/// <summary>Serves the bundle at V{version}/pack-{version}.assetbundle and a manifest listing it with aMD5 (and aRemoved as removed bundles).</summary>
+	/// <summary>Serves the bundle at V{version}/pack-{version}.assetbundle (and m_Scene) and a manifest listing it with aMD5 (and aRemoved as removed bundles).</summary>
 	private BundleInfos Publish(string aMD5, params string[] aRemoved)
 	{
 		string lPath = "pack-" + m_Version + ".assetbundle";
-		BundleInfos lInfo = new BundleInfos(lPath, m_Version, m_Bundle.Length, aMD5, false, 0, null,
+		BundleInfos lInfo = new BundleInfos(lPath, m_Version, m_Bundle.Length, aMD5, m_Scene != null,
+			m_Scene == null ? 0 : m_Scene.Length, m_Scene == null ? null : MD5Hash.GetHash(m_Scene),
 			new List<BundleData> { new BundleData(m_InBundle) });
 		AssetBundleData lManifest = new AssetBundleData();
 		lManifest.m_AssetBundleInfos.Add(lInfo);
@@ -122,6 +125,10 @@ public class BundlesTests : IDisposable
 			m_Server.Put(MANIFEST, lStream.ToArray());
 		}
 		m_Server.Put("/bundles/V" + m_Version + "/" + lPath, m_Bundle);
+		if(m_Scene != null)
+		{
+			m_Server.Put("/bundles/V" + m_Version + "/" + lPath.Replace(".assetbundle", ".unity3d"), m_Scene);
+		}
 		return lInfo;
 	}
 
@@ -228,6 +235,35 @@ public class BundlesTests : IDisposable
 		Assert.Equal("Hello from the bundle", ((TextAsset)m_InBundle.target).text);
 		Await(lLoader, lInResources.Load());
 		Assert.Equal("From Resources", ((TextAsset)lInResources.target).text);
+	}
+
+	[Fact]
+	public void LoadBundleGetsABundleAndItsStreamedSceneWhichLoadsOnceItsFileIsThere()
+	{
+		m_Scene = Bundle("level", "The streamed scene");
+		Publish();
+		ResourcesLoader lLoader = NewLoader();
+		lLoader.UpdateRData(m_Settings);
+		RunUntil(() => m_Checks == 1);
+		Predicate<string> lFailed = aLog => aLog.Contains("Unable to load the corresponding streamed scene");
+
+		// Not downloaded yet: the scene does not load.
+		Await(lLoader, lLoader.StartCoroutine(lLoader.LoadLevel(m_InBundle)));
+		Assert.Single(m_Logs.FindAll(lFailed));
+
+		Await(lLoader, lLoader.LoadBundle(m_InBundle));
+		Assert.Empty(m_Errors);
+		Assert.Equal(m_Bundle, File.ReadAllBytes(Stored("pack-1.assetbundle")));
+		Assert.Equal(m_Scene, File.ReadAllBytes(Stored("pack-1.unity3d")));
+		Assert.True(lLoader.IsBundleAvailable("pack", "pack_StreamedScene"));
+
+		// A scene whose file is gone fails to load; once the file is back it loads.
+		File.Delete(Stored("pack-1.unity3d"));
+		Await(lLoader, lLoader.StartCoroutine(lLoader.LoadLevel(m_InBundle)));
+		Assert.Equal(2, m_Logs.FindAll(lFailed).Count);
+		File.WriteAllBytes(Stored("pack-1.unity3d"), m_Scene);
+		Await(lLoader, lLoader.StartCoroutine(lLoader.LoadLevel(m_InBundle)));
+		Assert.Equal(2, m_Logs.FindAll(lFailed).Count);
 	}
 
 	[Fact]

@@ -859,11 +859,6 @@ namespace BelmeZa
 				sourceRoot = sourceRoot.Substring(0, sourceRoot.LastIndexOf("/"));
 				string assetBundlePath = sourceRoot + "/V" + pair.Value.m_Version + "/" + pair.Value.m_Path;
 
-				if(pair.Value.m_LinkedToStreamedScene)
-				{
-					assetBundlePath = assetBundlePath.Replace(".assetbundle", ".unity3d");
-				}
-
 				// Start the download itself!
 				m_Request = CreateAndStartDownloadClient(assetBundlePath,
 					                                     tempFileName,
@@ -1649,9 +1644,10 @@ namespace BelmeZa
 		{
 			WWW bundle = OpenBundle(_resourcesInfos[a_StreamedName] + s_StreamedSceneTag, _bundlesInfo[_resourcesInfos[a_StreamedName]].m_Version);
 			yield return bundle;
-			if(!string.IsNullOrEmpty(bundle.error) || !bundle.isDone)
+			if(bundle == null || !string.IsNullOrEmpty(bundle.error) || !bundle.isDone)
 			{
-				s_Log.Error("LoadStreamedLevel : Unable to load the corresponding streamed scene : " + bundle.error);
+				s_Log.Error("LoadStreamedLevel : Unable to load the corresponding streamed scene : " + (bundle == null ? null : bundle.error));
+				CloseBundle(_resourcesInfos[a_StreamedName] + s_StreamedSceneTag);
 				yield break;
 			}
 			AssetBundle assetBundle = bundle.assetBundle;
