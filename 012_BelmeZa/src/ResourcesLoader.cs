@@ -86,9 +86,10 @@ namespace BelmeZa
 					return;
 				}
 
+				TotalDownload = 0;
 				foreach(BundleInfos bundle in aBundleList)
 				{
-					TotalDownload += bundle.m_LinkedToStreamedScene ? bundle.m_StreamedSceneSize : bundle.m_Size;
+					TotalDownload += bundle.m_Size + (bundle.m_LinkedToStreamedScene ? bundle.m_StreamedSceneSize : 0);
 				}
 
 				CurrentProgress = 0;
@@ -498,7 +499,7 @@ namespace BelmeZa
 		{
 			get
 			{
-				return (_oldUpdateWayContent != null) ? ((float)_oldUpdateWayContent.m_DownloadProgress / _oldUpdateWayContent.m_UpdateSize) : 0.0f ;
+				return (_oldUpdateWayContent != null && _oldUpdateWayContent.m_UpdateSize != 0) ? ((float)_oldUpdateWayContent.m_DownloadProgress / _oldUpdateWayContent.m_UpdateSize) : 0.0f ;
 			}
 		}
 
@@ -733,6 +734,7 @@ namespace BelmeZa
 			{
 				yield return null;
 			}
+			m_Request.Dispose();
 
 			if(m_CurrentAsyncCompletedEventArgs.Error != null)
 			{
@@ -750,7 +752,6 @@ namespace BelmeZa
 			byte[] newConfigData = (m_CurrentAsyncCompletedEventArgs as DownloadDataCompletedEventArgs) != null
 				? ((DownloadDataCompletedEventArgs) m_CurrentAsyncCompletedEventArgs).Result
 				: null;
-			m_Request.Dispose();
 
 			// Parse our binary data
 			if(newConfigData == null)
@@ -926,7 +927,7 @@ namespace BelmeZa
 					}
 
 					// Update with the whole size latter
-					a_AssetbundleUpdate.m_DownloadProgress = downloadProgress + pair.Value.m_Size;
+					a_AssetbundleUpdate.m_DownloadProgress = downloadProgress + pair.Value.m_StreamedSceneSize;
 
 					if(m_CurrentAsyncCompletedEventArgs.Error != null)
 					{
@@ -1268,9 +1269,10 @@ namespace BelmeZa
 			}
 
 			// If the version is the same and it's not webplayer (which a web player download on the fly if it's not the same version as the one cached)
-			if(!Application.isWebPlayer && _bundlesInfo[aBundleKey].m_Version == bundleInfo.m_Version && !string.IsNullOrEmpty(bundleInfo.m_MD5))
+			if(!Application.isWebPlayer && _bundlesInfo[aBundleKey].m_Version == bundleInfo.m_Version && !string.IsNullOrEmpty(bundleInfo.m_MD5) &&
+			   _bundlesInfo[aBundleKey].m_MD5 != bundleInfo.m_MD5)
 			{
-				return _bundlesInfo[aBundleKey].m_MD5 != bundleInfo.m_MD5;
+				return true;
 			}
 
 			// If there is a streamed scene we need to check if the linked streamed scene version is not the latest one
@@ -1288,7 +1290,7 @@ namespace BelmeZa
 				{
 					if(!Application.isWebPlayer)
 					{
-						return bundleInfo.m_SceneMD5 != _bundlesInfo[aBundleKey].m_SceneMD5;
+						return bundleInfo.m_SceneMD5 != _bundlesInfo[aBundleKey].m_MD5;
 					}
 				}
 			}
