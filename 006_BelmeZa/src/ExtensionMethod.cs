@@ -42,21 +42,12 @@ namespace BelmeZa
 
         [Obsolete("Moved to BelmeZa.Extension.unity.TransformExtension.SetLayerOnChildrenExt")]
         public static void SetLayerOnChildren(this Transform aTarget, LayerMask aLayerMask, bool aSetOnSelfToo = true) {
-            // The mask's highest set bit is the layer number.
-            int vLayer = 0;
-            while(((uint)aLayerMask.value >> vLayer) > 1) {
-                vLayer++;
-            }
-            aTarget.SetLayerOnChildren(vLayer, aSetOnSelfToo);
+            BelmeZa.Extension.Unity.TransformExtension.SetLayerOnChildrenExt(aTarget, aLayerMask, aSetOnSelfToo);
         }
 
         [Obsolete("Moved to BelmeZa.Extension.unity.TransformExtension.SetLayerOnChildrenExt")]
         public static void SetLayerOnChildren(this Transform aTarget, string aLayerName, bool aSetOnSelfToo = true) {
-            // NameToLayer returns -1 for an unknown name, and then no layer is set.
-            int vLayer = LayerMask.NameToLayer(aLayerName);
-            if(vLayer >= 0) {
-                aTarget.SetLayerOnChildren(vLayer, aSetOnSelfToo);
-            }
+            BelmeZa.Extension.Unity.TransformExtension.SetLayerOnChildrenExt(aTarget, aLayerName, aSetOnSelfToo);
         }
 
         [Obsolete("Moved to BelmeZa.Extension.unity.TransformExtension.SetLayerOnChildrenExt")]
