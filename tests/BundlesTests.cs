@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Asset bundles and resources (012): each test runs a fresh scene on its own temp persistentDataPath
+/// Asset bundles and resources: each test runs a fresh scene on its own temp persistentDataPath
 /// with a ProfileManager and a ResourcesLoader woken, against its own HTTP server on 127.0.0.1 that
 /// serves the manifest (written with the project's own classes) and the V{version}/ bundle files.
 /// </summary>

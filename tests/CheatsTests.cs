@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>The 005 cheat console, run by a game's manager (CheatsGame) in the engine stand-in.</summary>
+/// <summary>The cheat console, run by a game's manager (CheatsGame) in the engine stand-in.</summary>
 public class CheatsTests : IDisposable
 {
 	readonly List<string> m_Logs = new List<string>();

@@ -12,7 +12,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>The 006 core and 008 Unity extensions, run in the engine stand-in's frame loop.</summary>
+/// <summary>The BelmeZa core and its Unity extensions, run in the engine stand-in's frame loop.</summary>
 public class CoreTests
 {
 	public CoreTests()

@@ -18,7 +18,7 @@ using log4net.Repository.Hierarchy;
 using Xunit;
 
 /// <summary>
-/// The logging jobs of 007/010: the global Debug on log4net, its wrappers, the configurator asset and
+/// The logging jobs: the global Debug on log4net, its wrappers, the configurator asset and
 /// the engine console. Each test reads what the engine stand-in printed on Console.Out.
 /// </summary>
 public class LoggingTests : IDisposable

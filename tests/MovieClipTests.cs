@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The 002/003 demo and debug components on the MovieClip runtime stand-in, with a small library built
+/// The DorreZo demo and debug components on the MovieClip runtime stand-in, with a small library built
 /// here as a game's MovieClip asset holds it.
 /// </summary>
 public class MovieClipTests

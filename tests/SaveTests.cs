@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Save files and profiles (011): each test runs in a fresh scene on its own temp persistentDataPath,
+/// Save files and profiles: each test runs in a fresh scene on its own temp persistentDataPath,
 /// with a ProfileManager woken as the start scene wakes it.
 /// </summary>
 public class SaveTests : IDisposable

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Atlas sprites and the Igloo components (004) through a game's concrete classes, on a 16 x 8
+/// Atlas sprites and the Igloo components through a game's concrete classes, on a 16 x 8
 /// sheet whose pixel (x, y) is (10x, 10y, 0, 255), in two resolutions: SD (360 high, the
 /// reference) and HD (720 high, the screen's: twice the pixels per unit).
 /// </summary>
