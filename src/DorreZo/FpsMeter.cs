@@ -21,16 +21,16 @@ namespace DorreZo {
 		IEnumerator FPS() {
 			// Built once with the starting value, so changing frequency later has no effect on the
 			// interval.
-			var t10 = new WaitForSecondsRealtime(frequency);
+			var wait = new WaitForSecondsRealtime(frequency);
 			while (true) {
 				int frameStart = Time.frameCount;
 				float timeStart = Time.realtimeSinceStartup;
-				yield return t10;
+				yield return wait;
 				// Real time, not scaled game time, so the readout stays correct and keeps coming
 				// when Time.timeScale changes, even to 0. Example: 6 frames in 0.1 s reads 60 FPS.
 				float time = Time.realtimeSinceStartup - timeStart;
 				int frames = Time.frameCount - frameStart;
-				text.text = Mathf.Round((float)frames / time * 100f) / 100f + " FPS";
+				text.text = Mathf.Round(frames / time * 100f) / 100f + " FPS";
 			}
 		}
 	}
