@@ -40,8 +40,6 @@ namespace DorreZo
 
 		void OnLoopCompleted( RuntimeMovieClip a, int loops )
 		{
-			GC.KeepAlive( a );
-
 			// Only switches clip after more than two loops, so each animation plays at least three
 			// times.
 			if ( loops > 2 )
