@@ -1053,11 +1053,11 @@ namespace BelmeZa
 		/// <summary>
 		/// Removes bundles from the available data
 		/// </summary>
-		/// <param name="resourcesInfosToUpdate">A list of bundle key</param>
-		public void RemoveBundles(List<string> aResourcesInfosToUpdate)
+		/// <param name="aBundleKeys">A list of bundle key</param>
+		public void RemoveBundles(List<string> aBundleKeys)
 		{		
 			List<RData> resourcesKeyToClean;
-			foreach(string key in aResourcesInfosToUpdate)
+			foreach(string key in aBundleKeys)
 			{
 				string bundlePath = _bundlesInfo.ContainsKey(key) ? _bundlesInfo[key].m_Path : key;
 				_bundlesInfo.Remove(key);
@@ -1085,10 +1085,10 @@ namespace BelmeZa
 		/// <summary>
 		/// Removes bundles from the available data
 		/// </summary>
-		/// <param name="resourcesInfosToUpdate">An enumerable list of bundle key to remove from the local storage</param>
-		public void RemoveBundles(params string[] aResourcesInfosToUpdate)
+		/// <param name="aBundleKeys">An enumerable list of bundle key to remove from the local storage</param>
+		public void RemoveBundles(params string[] aBundleKeys)
 		{
-			RemoveBundles(new List<string>(aResourcesInfosToUpdate));
+			RemoveBundles(new List<string>(aBundleKeys));
 		}
 
 		protected virtual void RemoveBundleFromDisk(string a_BundlePath)
