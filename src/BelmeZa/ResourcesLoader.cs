@@ -1019,8 +1019,8 @@ namespace BelmeZa
 					string name      = info.GetKeyName();
 
 					// Get the assetbundle we want to reg
-					bool shouldWeUpdateIt = ShouldWeGetThisBundle(name);
-					if(shouldWeUpdateIt && ShouldWeUpdateThisBundle(name, info))
+					bool shouldWeGetIt = ShouldWeGetThisBundle(name);
+					if(shouldWeGetIt && ShouldWeUpdateThisBundle(name, info))
 					{
 						if(addToUpdate)
 						{
@@ -1743,8 +1743,8 @@ namespace BelmeZa
 						string name = info.GetKeyName();
 
 						// Get the assetbundle we want to reg
-						bool shouldWeUpdateIt = ShouldWeGetThisBundle(name);
-						if(shouldWeUpdateIt)
+						bool shouldWeGetIt = ShouldWeGetThisBundle(name);
+						if(shouldWeGetIt)
 						{
 							if(!Application.isWebPlayer && _bundlesInfo.ContainsKey(name) && _bundlesInfo[name].m_Version == info.m_Version && !string.IsNullOrEmpty(info.m_MD5))
 							{
