@@ -57,7 +57,7 @@ namespace BelmeZa
 				if (IsLetter)
 				{
 					if (!m_Keyboard.IsUpper)
-						return (char)(m_Char + (char)32);
+						return (char)(m_Char + 32);
 
 					
 				}
@@ -121,7 +121,7 @@ namespace BelmeZa
 			}
 
 			if (m_Text != null)
-				m_Text.text = m_Keyboard.IsUpper ? m_Char.ToString() : ((char)(m_Char + (char)32)).ToString();
+				m_Text.text = m_Keyboard.IsUpper ? m_Char.ToString() : ((char)(m_Char + 32)).ToString();
 		}
 
 		#endregion
