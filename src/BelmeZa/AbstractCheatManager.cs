@@ -367,15 +367,12 @@ namespace BelmeZa
         #region CheckProperties and Methodes Validity
         void CheckPropertiesValidity(List<MethodCheat> aProperties)
         {
-          // curList is the same list as aProperties, so removing from it shortens the list being
-          // looped over. That is why the loop runs in reverse.
-          var curList = aProperties; 
             // Reverse for loop to permit the removing object while we iterate on the list.
             for (int i = aProperties.Count - 1; i >= 0; i--)
             {
                 var curProperty = aProperties[i];
                 if (curProperty.IsPropertyCheat && !PropertyCheatValidity(curProperty))
-                    curList.RemoveAt(i);
+                    aProperties.RemoveAt(i);
             }
         }
 
@@ -405,8 +402,6 @@ namespace BelmeZa
 
         void CheckMethodsValidity(List<MethodCheat> aMethods, Dictionary<KeyCode, MethodCheat> aKeysMethod)
         {
-             var curList = aMethods;
-
             // Reverse for loop to permit the removing object while we iterate on the list.
             for (var i = aMethods.Count - 1; i >= 0; i--)
             {
@@ -414,7 +409,7 @@ namespace BelmeZa
                 if (curMethodCheat.IsPropertyCheat) continue;
                 if (!ParamMethodCheatValidity(curMethodCheat))
                 {
-                    curList.RemoveAt(i);
+                    aMethods.RemoveAt(i);
                     continue;
                 }
                 var curCheatKeyCode = aMethods[i].m_Cheat as CheatKeyCodeAttribute;
@@ -430,7 +425,7 @@ namespace BelmeZa
                 if (aKeysMethod.ContainsKey(keyCode))
                 {
                     m_Debug.Warn(keyCode + " already use for another cheat. " + curMethodCheat.m_Set.Name + " is removed from cheat, assigned another KEYCode ");
-                    curList.RemoveAt(i);
+                    aMethods.RemoveAt(i);
                 }
                 else
                 {
