@@ -19,8 +19,7 @@ namespace BelmeZa
 			{
 				if(aList[i] != null)
 				{
-					IDestroyable lValue = (aList[i] as IDestroyable);
-					lValue.Destroy();
+					aList[i].Destroy();
 				}
 				
 				// Null entries are still removed, just without a Destroy call.
@@ -39,8 +38,7 @@ namespace BelmeZa
 				{
 					// The callback runs before Destroy, so it still sees the element intact.
 					aAction(aList[i]);
-					IDestroyable lValue = (aList[i] as IDestroyable);
-					lValue.Destroy();
+					aList[i].Destroy();
 				}
 				
 				aList[i] = default(T);
