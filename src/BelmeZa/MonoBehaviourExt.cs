@@ -9,15 +9,15 @@ namespace BelmeZa
         /// Wraps the routine so Coroutine&lt;T&gt; can track it; the returned object is created
         /// before the routine starts running.
         /// </summary>
-        public static Coroutine<T> StartCoroutine<T>(this MonoBehaviour obj, IEnumerator coroutine)
+        public static Coroutine<T> StartCoroutine<T>(this MonoBehaviour behaviour, IEnumerator coroutine)
         {
-            var r = new Coroutine<T>();
-            r.coroutine = obj.StartCoroutineAdvanced(r.InternalRoutine(coroutine));
-            return r;
+            var result = new Coroutine<T>();
+            result.coroutine = behaviour.StartCoroutineAdvanced(result.InternalRoutine(coroutine));
+            return result;
         }
 
-        public static Coroutine StartCoroutineAdvanced(this MonoBehaviour obj, IEnumerator coroutine) {
-            return CoroutineManager.StartCoroutine(obj, coroutine);
+        public static Coroutine StartCoroutineAdvanced(this MonoBehaviour behaviour, IEnumerator coroutine) {
+            return CoroutineManager.StartCoroutine(behaviour, coroutine);
         }
     }
 }
