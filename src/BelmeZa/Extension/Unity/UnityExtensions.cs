@@ -22,7 +22,7 @@ namespace BelmeZa.Extension.Unity {
         public static string ToColorTagExt(this UnityEngine.Color aColor) {
             // Converting to Color32 clamps each channel to 0..255. The tag is #RRGGBBAA, so opaque
             // red becomes "#FF0000FF".
-            UnityEngine.Color32 color32 = (UnityEngine.Color32)aColor;
+            UnityEngine.Color32 color32 = aColor;
             string format = "#{0:X2}{1:X2}{2:X2}{3:X2}";
             object[] args = new object[4];
             args[0] = color32.r;
@@ -56,7 +56,7 @@ namespace BelmeZa.Extension.Unity {
                 value = 1;
             }
             // Alpha takes the Color constructor default, so the result is opaque.
-            return new UnityEngine.Color((float)value, (float)value, (float)value);
+            return new UnityEngine.Color(value, value, value);
         }
     }
     public static class GUIStyleExtension {
