@@ -23,25 +23,13 @@ namespace BelmeZa.Extension.Unity {
             // Converting to Color32 clamps each channel to 0..255. The tag is #RRGGBBAA, so opaque
             // red becomes "#FF0000FF".
             UnityEngine.Color32 color32 = aColor;
-            string format = "#{0:X2}{1:X2}{2:X2}{3:X2}";
-            object[] args = new object[4];
-            args[0] = color32.r;
-            args[1] = color32.g;
-            args[2] = color32.b;
-            args[3] = color32.a;
-            return string.Format(format, args);
+            return string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", color32.r, color32.g, color32.b, color32.a);
         }
         /// <summary>
         /// Same #RRGGBBAA layout as the Color overload, without the conversion step.
         /// </summary>
         public static string ToColorTagExt(this UnityEngine.Color32 aColor) {
-            string format = "#{0:X2}{1:X2}{2:X2}{3:X2}";
-            object[] args = new object[4];
-            args[0] = aColor.r;
-            args[1] = aColor.g;
-            args[2] = aColor.b;
-            args[3] = aColor.a;
-            return string.Format(format, args);
+            return string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", aColor.r, aColor.g, aColor.b, aColor.a);
         }
         public static UnityEngine.Color GetContrastedColorExt(this UnityEngine.Color aColor) {
             int value = 0;
