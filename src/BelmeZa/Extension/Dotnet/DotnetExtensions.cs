@@ -68,7 +68,7 @@ namespace BelmeZa.Extension.Dotnet {
                 }
                 // This matches a builder by its runtime type name when it is not seen as an
                 // AssemblyBuilder.
-                if (((object)aAssembly).GetType().FullName == "System.Reflection.Emit.InternalAssemblyBuilder") {
+                if (aAssembly.GetType().FullName == "System.Reflection.Emit.InternalAssemblyBuilder") {
                     return "Dynamic Assembly";
                 }
                 return aAssembly.Location;
@@ -370,12 +370,12 @@ namespace BelmeZa.Extension.Dotnet {
             return ImplementsExt(aType, typeof(T));
         }
         public static bool ImplementsExt(this System.Type aType, string aInterfaceTypeName) {
-            return (object)aType.GetInterface(aInterfaceTypeName) != null;
+            return aType.GetInterface(aInterfaceTypeName) != null;
         }
         public static bool ImplementsExt(this System.Type aType, System.Type aInterfaceType) {
             // Matching uses the simple name only, so interfaces with the same name in different
             // namespaces both match. Generic interfaces need their arity suffix, as in "IList`1".
-            return (object)aType.GetInterface(aInterfaceType.Name) != null;
+            return aType.GetInterface(aInterfaceType.Name) != null;
         }
         public static System.Collections.Generic.IEnumerable<object> GetCustomAttributesExt(this System.Type aType, System.Type aAttributeType, bool aInherit = true) {
             return aType.GetCustomAttributes(aAttributeType, aInherit);
