@@ -29,7 +29,7 @@ namespace ObreVik.IO
         public static bool CreateDirectory(string aPath)
         {
             var directoryInfo = global::System.IO.Directory.CreateDirectory(aPath);
-            return directoryInfo != null && (directoryInfo as FileSystemInfo).Exists;
+            return directoryInfo != null && directoryInfo.Exists;
         }
 
         /// <summary>
