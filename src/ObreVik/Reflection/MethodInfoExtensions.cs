@@ -22,38 +22,38 @@ namespace ObreVik.Reflection
 		}
 
 		[Obsolete("BelmeZa.Extension.Dotnet.MethodInfoExtension.GetCustomAttributeExt")] 
-		public static T GetCustomAttribute<T>(this MemberInfo aProperty, bool aInherit)
+		public static T GetCustomAttribute<T>(this MemberInfo aMember, bool aInherit)
 			where T : Attribute
 		{
 			// The cast holds because the returned array has the requested attribute type.
-			T[] vResult = (T[]) aProperty.GetCustomAttributes(typeof (T), aInherit);
+			T[] vResult = (T[]) aMember.GetCustomAttributes(typeof (T), aInherit);
 			// Returns the first match in the order reflection gives, or null when none is found.
 			return vResult.Length > 0 ? vResult[0] : default(T);
 		}
 
 		[Obsolete("BelmeZa.Extension.Dotnet.MethodInfoExtension.GetCustomAttributesExt")] 
-		public static IEnumerable<T> GetCustomAttributes<T>(this MemberInfo aProperty, bool aInherit)
+		public static IEnumerable<T> GetCustomAttributes<T>(this MemberInfo aMember, bool aInherit)
 			where T : Attribute
 		{
-			return (T[]) aProperty.GetCustomAttributes(typeof (T), aInherit);
+			return (T[]) aMember.GetCustomAttributes(typeof (T), aInherit);
 		}
 
 		[Obsolete("BelmeZa.Extension.Dotnet.MethodInfoExtension.GetCustomAttributesExt")] 
-		public static Object[] GetCustomAttributes(this MemberInfo aProperty, Type aAttributeType, bool aInherit)
+		public static Object[] GetCustomAttributes(this MemberInfo aMember, Type aAttributeType, bool aInherit)
 		{
-			return aProperty.GetCustomAttributes(aAttributeType, aInherit);
+			return aMember.GetCustomAttributes(aAttributeType, aInherit);
 		}
 
 		[Obsolete("BelmeZa.Extension.Dotnet.MethodInfoExtension.HasCustomAttributeExt")] 
-		public static bool HasCustomAttribute<T>(this MemberInfo aProperty, bool aInherit)
+		public static bool HasCustomAttribute<T>(this MemberInfo aMember, bool aInherit)
 		{
-			return aProperty.HasCustomAttribute(typeof (T), aInherit);
+			return aMember.HasCustomAttribute(typeof (T), aInherit);
 		}
 
 		[Obsolete("BelmeZa.Extension.Dotnet.MethodInfoExtension.HasCustomAttributeExt")] 
-		public static bool HasCustomAttribute(this MemberInfo aProperty,Type aAttributeType, bool aInherit)
+		public static bool HasCustomAttribute(this MemberInfo aMember,Type aAttributeType, bool aInherit)
 		{
-			return aProperty.GetCustomAttributes(aAttributeType, aInherit).Length != 0;
+			return aMember.GetCustomAttributes(aAttributeType, aInherit).Length != 0;
 		}
 
 	}

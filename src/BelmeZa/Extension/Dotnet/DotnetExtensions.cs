@@ -142,23 +142,23 @@ namespace BelmeZa.Extension.Dotnet {
             // takes null for aObject.
             return aMethod.Invoke(aObject, System.Reflection.BindingFlags.InvokeMethod, null, aArguments, System.Globalization.CultureInfo.InvariantCulture);
         }
-        public static T GetCustomAttributeExt<T>(this System.Reflection.MemberInfo aProperty, bool aInherit) where T : System.Attribute {
+        public static T GetCustomAttributeExt<T>(this System.Reflection.MemberInfo aMember, bool aInherit) where T : System.Attribute {
             // Gives null when the member has no such attribute.
-            return System.Linq.Enumerable.FirstOrDefault<T>((T[])GetCustomAttributesExt(aProperty, typeof(T), aInherit));
+            return System.Linq.Enumerable.FirstOrDefault<T>((T[])GetCustomAttributesExt(aMember, typeof(T), aInherit));
         }
-        public static System.Collections.Generic.IEnumerable<T> GetCustomAttributesExt<T>(this System.Reflection.MemberInfo aProperty, bool aInherit) where T : System.Attribute {
-            return (T[])GetCustomAttributesExt(aProperty, typeof(T), aInherit);
+        public static System.Collections.Generic.IEnumerable<T> GetCustomAttributesExt<T>(this System.Reflection.MemberInfo aMember, bool aInherit) where T : System.Attribute {
+            return (T[])GetCustomAttributesExt(aMember, typeof(T), aInherit);
         }
-        public static object[] GetCustomAttributesExt(this System.Reflection.MemberInfo aProperty, System.Type aAttributeType, bool aInherit) {
-            return aProperty.GetCustomAttributes(aAttributeType, aInherit);
+        public static object[] GetCustomAttributesExt(this System.Reflection.MemberInfo aMember, System.Type aAttributeType, bool aInherit) {
+            return aMember.GetCustomAttributes(aAttributeType, aInherit);
         }
-        public static bool HasCustomAttributeExt<T>(this System.Reflection.MemberInfo aProperty, bool aInherit) {
-            return HasCustomAttributeExt(aProperty, typeof(T), aInherit);
+        public static bool HasCustomAttributeExt<T>(this System.Reflection.MemberInfo aMember, bool aInherit) {
+            return HasCustomAttributeExt(aMember, typeof(T), aInherit);
         }
-        public static bool HasCustomAttributeExt(this System.Reflection.MemberInfo aProperty, System.Type aAttributeType, bool aInherit) {
+        public static bool HasCustomAttributeExt(this System.Reflection.MemberInfo aMember, System.Type aAttributeType, bool aInherit) {
             // True as soon as one matching attribute exists. With aInherit, attributes from base
             // members count too.
-            return System.Linq.Enumerable.Any<object>(aProperty.GetCustomAttributes(aAttributeType, aInherit));
+            return System.Linq.Enumerable.Any<object>(aMember.GetCustomAttributes(aAttributeType, aInherit));
         }
     }
     public static class ObjectExtension {
