@@ -166,36 +166,36 @@ namespace BelmeZa.Extension.Dotnet {
         /// Only instance members are searched, not statics. Private members declared on a base
         /// class are not found this way.
         /// </summary>
-        private const System.Reflection.BindingFlags INSTANCE_NON_STATIC = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        private const System.Reflection.BindingFlags INSTANCE_NON_PUBLIC = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
         /// <summary>
         /// aName must name a non-public instance field on the runtime type of aObj. The cast must
         /// match the stored type, or unboxing fails.
         /// </summary>
         public static T GetPrivateFieldExt<T>(this object aObj, string aName) {
             System.Type type = aObj.GetType();
-            System.Reflection.FieldInfo field = type.GetField(aName, INSTANCE_NON_STATIC);
+            System.Reflection.FieldInfo field = type.GetField(aName, INSTANCE_NON_PUBLIC);
             return (T)field.GetValue(aObj);
         }
         public static T GetPrivatePropertyExt<T>(this object aObj, string aName) {
             System.Type type = aObj.GetType();
-            System.Reflection.PropertyInfo property = type.GetProperty(aName, INSTANCE_NON_STATIC);
+            System.Reflection.PropertyInfo property = type.GetProperty(aName, INSTANCE_NON_PUBLIC);
             return (T)property.GetValue(aObj, null);
         }
         public static void SetPrivateFieldExt(this object aObj, string aName, object aValue) {
             System.Type type = aObj.GetType();
-            System.Reflection.FieldInfo field = type.GetField(aName, INSTANCE_NON_STATIC);
+            System.Reflection.FieldInfo field = type.GetField(aName, INSTANCE_NON_PUBLIC);
             field.SetValue(aObj, aValue);
         }
         public static void SetPrivatePropertyExt(this object aObj, string aName, object aValue) {
             System.Type type = aObj.GetType();
-            System.Reflection.PropertyInfo property = type.GetProperty(aName, INSTANCE_NON_STATIC);
+            System.Reflection.PropertyInfo property = type.GetProperty(aName, INSTANCE_NON_PUBLIC);
             property.SetValue(aObj, aValue, null);
         }
         public static T CallPrivateMethodExt<T>(this object aObj, string aName, params object[] aParam) {
             System.Type type = aObj.GetType();
             // Lookup is by name only, so overloaded methods make GetMethod ambiguous. The
             // arguments must match the chosen signature.
-            System.Reflection.MethodInfo method = type.GetMethod(aName, INSTANCE_NON_STATIC);
+            System.Reflection.MethodInfo method = type.GetMethod(aName, INSTANCE_NON_PUBLIC);
             return (T)method.Invoke(aObj, aParam);
         }
     }
