@@ -1,4 +1,4 @@
-namespace BelmeZa.L4N.Core
+namespace BelmeZa.Log4Net.Core
 {
     /// <summary>
     /// Names of standard severity levels as plain string constants. This type is separate from
