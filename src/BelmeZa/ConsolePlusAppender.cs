@@ -19,7 +19,7 @@ namespace BelmeZa {
         public ConsolePlusAppender() {
             // Partial keeps message, thread name, domain, exception and properties; location, user
             // name and identity stay off until their setters enable them.
-            m_MFixFlags = FixFlags.Partial;
+            m_FixFlags = FixFlags.Partial;
 
             // Logger-creation events are followed only when this assembly's repository is a
             // Hierarchy; any other repository type is skipped.
@@ -34,7 +34,7 @@ namespace BelmeZa {
             Log4NetListener.OnGetLoggerNames += GetCurrentLoggerNames;
         }
 
-        private FixFlags m_MFixFlags;
+        private FixFlags m_FixFlags;
 
         ///Stop following the events when log4net closes the appender, so it can be released.
         protected override void OnClose() {
@@ -52,40 +52,40 @@ namespace BelmeZa {
         }
 
         ///<summary>The fields of the logging event that are kept.</summary>
-        protected virtual FixFlags Fix { get => m_MFixFlags; set => m_MFixFlags = value; }
+        protected virtual FixFlags Fix { get => m_FixFlags; set => m_FixFlags = value; }
 
         ///<summary>Whether the message is kept. default: true</summary>
-        public bool FixMessage => (m_MFixFlags & FixFlags.Message) != 0;
+        public bool FixMessage => (m_FixFlags & FixFlags.Message) != 0;
 
         ///<summary>Whether the thread name is kept. default: true</summary>
-        public bool FixThreadName => (m_MFixFlags & FixFlags.ThreadName) != 0;
+        public bool FixThreadName => (m_FixFlags & FixFlags.ThreadName) != 0;
 
         ///<summary>Whether the location information is kept. default: false</summary>
         public bool FixLocationInfo {
-            get => (m_MFixFlags & FixFlags.LocationInfo) != 0;
-            set => m_MFixFlags = value ? m_MFixFlags | FixFlags.LocationInfo : m_MFixFlags & ~FixFlags.LocationInfo;
+            get => (m_FixFlags & FixFlags.LocationInfo) != 0;
+            set => m_FixFlags = value ? m_FixFlags | FixFlags.LocationInfo : m_FixFlags & ~FixFlags.LocationInfo;
         }
 
         ///<summary>Whether the user name is kept. default: false</summary>
         public bool FixUserName {
-            get => (m_MFixFlags & FixFlags.UserName) != 0;
-            set => m_MFixFlags = value ? m_MFixFlags | FixFlags.UserName : m_MFixFlags & ~FixFlags.UserName;
+            get => (m_FixFlags & FixFlags.UserName) != 0;
+            set => m_FixFlags = value ? m_FixFlags | FixFlags.UserName : m_FixFlags & ~FixFlags.UserName;
         }
 
         ///<summary>Whether the domain is kept. default: true</summary>
-        public bool FixDomain => (m_MFixFlags & FixFlags.Domain) != 0;
+        public bool FixDomain => (m_FixFlags & FixFlags.Domain) != 0;
 
         ///<summary>Whether the identity is kept. default: false</summary>
         public bool FixIdentity {
-            get => (m_MFixFlags & FixFlags.Identity) != 0;
-            set => m_MFixFlags = value ? m_MFixFlags | FixFlags.Identity : m_MFixFlags & ~FixFlags.Identity;
+            get => (m_FixFlags & FixFlags.Identity) != 0;
+            set => m_FixFlags = value ? m_FixFlags | FixFlags.Identity : m_FixFlags & ~FixFlags.Identity;
         }
 
         ///<summary>Whether the exception is kept. default: true</summary>
-        public bool FixException => (m_MFixFlags & FixFlags.Exception) != 0;
+        public bool FixException => (m_FixFlags & FixFlags.Exception) != 0;
 
         ///<summary>Whether the properties are kept. default: true</summary>
-        public bool FixProperties => (m_MFixFlags & FixFlags.Properties) != 0;
+        public bool FixProperties => (m_FixFlags & FixFlags.Properties) != 0;
 
         ///<inheritdoc/>
         protected override bool RequiresLayout => true;
