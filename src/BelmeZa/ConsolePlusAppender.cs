@@ -120,7 +120,7 @@ namespace BelmeZa {
             if (FixLocationInfo) {
                 // The array is sized to the source frame count, or zero when there are no frames,
                 // so the copy loop below always fits.
-                LocationInfo lLocationInfo = lEvent.LocationInformation = new LocationInfo(aLoggingEvent.LocationInformation.StackFrames is null ? 0 : aLoggingEvent.LocationInformation.StackFrames.Length) {
+                lEvent.LocationInformation = new LocationInfo(aLoggingEvent.LocationInformation.StackFrames is null ? 0 : aLoggingEvent.LocationInformation.StackFrames.Length) {
                     ClassName  = aLoggingEvent.LocationInformation.ClassName,
                     MethodName = aLoggingEvent.LocationInformation.MethodName,
                     FileName   = aLoggingEvent.LocationInformation.FileName,
