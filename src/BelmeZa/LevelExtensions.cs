@@ -71,9 +71,9 @@ namespace BelmeZa
         /// Throws KeyNotFoundException for any level other than Debug, Info, Warn, Error or Fatal,
         /// and ArgumentNullException for null.
         /// </summary>
-        public static LevelIndices ToLevelIndex(this Level vLevelIndex)
+        public static LevelIndices ToLevelIndex(this Level vLevel)
         {
-            return mLevelIndicesMap[vLevelIndex];
+            return mLevelIndicesMap[vLevel];
         }
         #endregion
     }
