@@ -43,10 +43,10 @@ namespace BelmeZa
             var repo = LogManager.GetRepository(typeof(UnityEditorConfigurator).GetAssemblyExt());
             Configure(repo);
 
-            var unityLogger = LogManager.GetLogger(typeof(UnityEditorConfigurator)).Logger;
+            var logger = LogManager.GetLogger(typeof(UnityEditorConfigurator)).Logger;
             // This is logged after Configure so that it already goes through the appenders just
             // set up.
-            unityLogger.Log(m_DeclaringType, Level.Info, "Using custom log4net configuration.", null);
+            logger.Log(m_DeclaringType, Level.Info, "Using custom log4net configuration.", null);
         }
 
         /// <summary>
@@ -111,10 +111,10 @@ namespace BelmeZa
                 // ConfigurationChanged is raised only for repositories derived from
                 // LoggerRepositorySkeleton.
                 repository.Configured = true;
-                var repo2 = repository as LoggerRepositorySkeleton;
-                if (repo2 != null)
+                var repositorySkeleton = repository as LoggerRepositorySkeleton;
+                if (repositorySkeleton != null)
                 {
-                    repo2.RaiseConfigurationChanged(new ConfigurationChangedEventArgs(initErrors));
+                    repositorySkeleton.RaiseConfigurationChanged(new ConfigurationChangedEventArgs(initErrors));
                 }
             }
 
@@ -735,10 +735,10 @@ namespace BelmeZa
                     // Handle Level's specially as you can only set Levels via strings. Even though Level is a class
                     // it doesn't work to treat it like one by specifying the name in a string (this is because 
                     // objectX = aRepository.Level["someStaticString"] is not legal C#)
-                    var aRepository2 = aRepository as log4net.Repository.Hierarchy.Hierarchy;
+                    var hierarchy = aRepository as log4net.Repository.Hierarchy.Hierarchy;
                     // The level is resolved by name through the repository's LevelMap. An unknown
                     // name yields null, which the caller then reports as an unusable value.
-                    Level retVal = aRepository2.LevelMap[aValue];
+                    Level retVal = hierarchy.LevelMap[aValue];
                     if (retVal == null)
                     {
                         LogLog.Error(m_DeclaringType, "UnityEditorConfigurator: Unknown Level Specified [" + aValue + "].");
