@@ -17,12 +17,11 @@ namespace BelmeZa
             if (aLogEvt.Properties != null && aLogEvt.Properties.Count > 0)
             {
                 canFix = true;
-                foreach (KeyValuePair<string, object> tKeyValue in (IEnumerable<KeyValuePair<string, object>>)aLogEvt.Properties)
+                foreach (KeyValuePair<string, object> tKeyValue in aLogEvt.Properties)
                 {
-                    var tValue = tKeyValue.Value;
                     // Once canFix is false, && skips the type test, but the loop still walks the
                     // remaining entries.
-                    canFix = canFix && tValue is IFixingRequired;
+                    canFix = canFix && tKeyValue.Value is IFixingRequired;
                 }
             }
             return canFix;
