@@ -10,14 +10,13 @@ namespace BelmeZa
 
         public void Register(RegistrationInfo aInfoRegistration)
         {
-            RegistrationInfo lInfoRegistration = aInfoRegistration;
             // This appends to the caller's object, not a copy. Passing the same instance to
             // Register twice adds the suffix twice.
-            lInfoRegistration.m_File += SUFFIX_ADVANCED;
+            aInfoRegistration.m_File += SUFFIX_ADVANCED;
 
             // The entry is stored under m_Path + m_File, so m_Path needs a trailing slash. For
             // example, "Scene/" and "Hero" give the key "Scene/Hero_Ad".
-            RegisterDic(aInfoRegistration.m_UserFolder ? m_DicDatasUser : m_DicDatasGlobal, lInfoRegistration);
+            RegisterDic(aInfoRegistration.m_UserFolder ? m_DicDatasUser : m_DicDatasGlobal, aInfoRegistration);
         }
 
         public void Unregister(string aPath, string aNameFile, string aManagerId, bool aUserOnly)
