@@ -392,8 +392,7 @@ namespace BelmeZa
                     aRegsData = m_DicDatasGlobal.ContainsKey(aKey) ? m_DicDatasGlobal[aKey] : null;
                 }
 
-                EDeleteResult aDeleteResult = ReadWriteInstance.DeleteFile(aRealPath, aRegsData);
-                return aDeleteResult;
+                return ReadWriteInstance.DeleteFile(aRealPath, aRegsData);
             }
 
             DisplayErrorInterface();
@@ -429,8 +428,7 @@ namespace BelmeZa
                     aRegsData = m_DicDatasGlobal.ContainsKey(aKey) ? m_DicDatasGlobal[aKey] : null;
                 }
 
-                EFileExistsResult aResult = ReadWriteInstance.FileExists(aRealPath, aRegsData);
-                return aResult;
+                return ReadWriteInstance.FileExists(aRealPath, aRegsData);
             }
 
             DisplayErrorInterface();
