@@ -141,11 +141,11 @@ namespace BelmeZa
             // even when its list becomes empty.
             List<RegistrationInfo> lRegsData = aDico[aPath];
             int lCountRegis = aDico[aPath].Count;
-            for (int a = 0; a < lCountRegis; a++)
+            for (int i = 0; i < lCountRegis; i++)
             {
-                if (lRegsData[a].m_ManagerId == aManagerId)
+                if (lRegsData[i].m_ManagerId == aManagerId)
                 {
-                    lRegsData.Remove(lRegsData[a]);
+                    lRegsData.Remove(lRegsData[i]);
                     return;
                 }
             }
@@ -240,9 +240,9 @@ namespace BelmeZa
         [Obsolete]
         public void ResetGlobalFiles()
         {
-            foreach (string aKey in m_DicDatasGlobal.Keys)
+            foreach (string lKey in m_DicDatasGlobal.Keys)
             {
-                ResetDataFile(aKey, m_DicDatasGlobal[aKey]);
+                ResetDataFile(lKey, m_DicDatasGlobal[lKey]);
             }
         }
 
@@ -254,9 +254,9 @@ namespace BelmeZa
                 return;
             }
 
-            foreach (string aKey in m_DicDatasUser.Keys)
+            foreach (string lKey in m_DicDatasUser.Keys)
             {
-                ResetDataFile(aKey, m_DicDatasUser[aKey]);
+                ResetDataFile(lKey, m_DicDatasUser[lKey]);
             }
         }
 
@@ -266,15 +266,15 @@ namespace BelmeZa
         /// </summary>
         protected void ResetDataFile(string aPath, List<RegistrationInfo> aRegsData)
         {
-            foreach (RegistrationInfo aRegData in aRegsData)
+            foreach (RegistrationInfo lRegData in aRegsData)
             {
-                if (aRegData.m_ResetFunction != null)
+                if (lRegData.m_ResetFunction != null)
                 {
-                    aRegData.m_ResetFunction();
+                    lRegData.m_ResetFunction();
                 }
                 else
                 {
-                    MLog.Warn("[ProfileManager] Reset Callback file (" + Path.GetFileNameWithoutExtension(aPath) + ") and manager (" + aRegData.m_ManagerId + ") is NULL");
+                    MLog.Warn("[ProfileManager] Reset Callback file (" + Path.GetFileNameWithoutExtension(aPath) + ") and manager (" + lRegData.m_ManagerId + ") is NULL");
                 }
             }
         }
@@ -285,20 +285,20 @@ namespace BelmeZa
         /// </summary>
         protected void ResetPartialFile(string aPath, string aManagerId, List<RegistrationInfo> aRegsData)
         {
-            foreach (RegistrationInfo aRegData in aRegsData)
+            foreach (RegistrationInfo lRegData in aRegsData)
             {
-                if (aRegData.m_ManagerId != aManagerId)
+                if (lRegData.m_ManagerId != aManagerId)
                 {
                     continue;
                 }
 
-                if (aRegData.m_ResetFunction != null)
+                if (lRegData.m_ResetFunction != null)
                 {
-                    aRegData.m_ResetFunction();
+                    lRegData.m_ResetFunction();
                 }
                 else
                 {
-                    MLog.Warn("[ProfileManager] Reset Callback for file (" + Path.GetFileNameWithoutExtension(aPath) + ") and manager (" + aRegData.m_ManagerId + ") is NULL");
+                    MLog.Warn("[ProfileManager] Reset Callback for file (" + Path.GetFileNameWithoutExtension(aPath) + ") and manager (" + lRegData.m_ManagerId + ") is NULL");
                 }
 
                 break;
@@ -361,16 +361,16 @@ namespace BelmeZa
         {
             if (ReadWriteInstance != null)
             {
-                string aRealPath;
+                string lRealPath;
                 // The caller passes the file name with its suffix already added, so this key
                 // matches the one used at registration.
-                string aKey = aPath + aFileName;
-                if (!IdRegistrationExist(aKey, aFileName, aUserFile))
+                string lKey = aPath + aFileName;
+                if (!IdRegistrationExist(lKey, aFileName, aUserFile))
                 {
                     return EDeleteResult.NoRegistrationForFile;
                 }
 
-                List<RegistrationInfo> aRegsData;
+                List<RegistrationInfo> lRegsData;
 
                 if (aUserFile)
                 {
@@ -381,18 +381,18 @@ namespace BelmeZa
                         return EDeleteResult.CurrentUserNotSelected;
                     }
 
-                    aRealPath = GetUserPath(aPath, aFileName);
+                    lRealPath = GetUserPath(aPath, aFileName);
                     // The registration check above already found the key, so this lookup never
                     // returns null.
-                    aRegsData = m_DicDatasUser.ContainsKey(aKey) ? m_DicDatasUser[aKey] : null;
+                    lRegsData = m_DicDatasUser.ContainsKey(lKey) ? m_DicDatasUser[lKey] : null;
                 }
                 else
                 {
-                    aRealPath = GetGlobalPath(aPath, aFileName);
-                    aRegsData = m_DicDatasGlobal.ContainsKey(aKey) ? m_DicDatasGlobal[aKey] : null;
+                    lRealPath = GetGlobalPath(aPath, aFileName);
+                    lRegsData = m_DicDatasGlobal.ContainsKey(lKey) ? m_DicDatasGlobal[lKey] : null;
                 }
 
-                return ReadWriteInstance.DeleteFile(aRealPath, aRegsData);
+                return ReadWriteInstance.DeleteFile(lRealPath, lRegsData);
             }
 
             DisplayErrorInterface();
@@ -403,14 +403,14 @@ namespace BelmeZa
         {
             if (ReadWriteInstance != null)
             {
-                string aRealPath;
-                string aKey = aPath + aFileName;
-                if (!IdRegistrationExist(aKey, aFileName, aUserFile))
+                string lRealPath;
+                string lKey = aPath + aFileName;
+                if (!IdRegistrationExist(lKey, aFileName, aUserFile))
                 {
                     return EFileExistsResult.NoRegistrationForFile;
                 }
 
-                List<RegistrationInfo> aRegsData;
+                List<RegistrationInfo> lRegsData;
 
                 if (aUserFile)
                 {
@@ -419,16 +419,16 @@ namespace BelmeZa
                         return EFileExistsResult.CurrentUserNotSelected;
                     }
 
-                    aRealPath = GetUserPath(aPath, aFileName);
-                    aRegsData = m_DicDatasUser.ContainsKey(aKey) ? m_DicDatasUser[aKey] : null;
+                    lRealPath = GetUserPath(aPath, aFileName);
+                    lRegsData = m_DicDatasUser.ContainsKey(lKey) ? m_DicDatasUser[lKey] : null;
                 }
                 else
                 {
-                    aRealPath = GetGlobalPath(aPath, aFileName);
-                    aRegsData = m_DicDatasGlobal.ContainsKey(aKey) ? m_DicDatasGlobal[aKey] : null;
+                    lRealPath = GetGlobalPath(aPath, aFileName);
+                    lRegsData = m_DicDatasGlobal.ContainsKey(lKey) ? m_DicDatasGlobal[lKey] : null;
                 }
 
-                return ReadWriteInstance.FileExists(aRealPath, aRegsData);
+                return ReadWriteInstance.FileExists(lRealPath, lRegsData);
             }
 
             DisplayErrorInterface();
