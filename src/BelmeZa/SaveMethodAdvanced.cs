@@ -36,11 +36,11 @@ namespace BelmeZa
         public ELoadResult LoadDataFromFile(string aPath, string aNameFile, bool aUserFile)
         {
             string lNameFile = aNameFile + SUFFIX_ADVANCED;
-            string aKey = aPath + lNameFile;
+            string lKey = aPath + lNameFile;
 
             // The unsuffixed name is passed here only so the error message shows the name the
             // caller used.
-            if (!IdRegistrationExist(aKey, aNameFile, aUserFile))
+            if (!IdRegistrationExist(lKey, aNameFile, aUserFile))
             {
                 return ELoadResult.NoRegistrationForFile;
             }
@@ -50,12 +50,12 @@ namespace BelmeZa
             if (!aUserFile)
             {
                 string path = GetGlobalPath(aPath, lNameFile);
-                return LoadDataFromFile(path, m_DicDatasGlobal[aKey]);
+                return LoadDataFromFile(path, m_DicDatasGlobal[lKey]);
             }
             else if (!string.IsNullOrEmpty(ProfileManager.Instance.CurrentUser))
             {
                 string path = GetUserPath(aPath, lNameFile);
-                return LoadDataFromFile(path, m_DicDatasUser[aKey]);
+                return LoadDataFromFile(path, m_DicDatasUser[lKey]);
             }
 
             MLog.Warn("ProfileManager: ProfileManager.Instance.CurrentUser == null");
@@ -70,9 +70,9 @@ namespace BelmeZa
         public ELoadResult LoadPartialFromFile(string aPath, string aNameFile, string aManagerId, bool aUserFile)
         {
             string lNameFile = aNameFile + SUFFIX_ADVANCED;
-            string aKey = aPath + lNameFile;
+            string lKey = aPath + lNameFile;
 
-            if (!IdRegistrationExist(aKey, aNameFile, aUserFile))
+            if (!IdRegistrationExist(lKey, aNameFile, aUserFile))
             {
                 return ELoadResult.NoRegistrationForFile;
             }
@@ -80,13 +80,13 @@ namespace BelmeZa
             if (!aUserFile)
             {
                 string path = GetGlobalPath(aPath, lNameFile);
-                return LoadDataPartialFromFile(path, aManagerId, m_DicDatasGlobal[aKey]);
+                return LoadDataPartialFromFile(path, aManagerId, m_DicDatasGlobal[lKey]);
             }
 
             if (!string.IsNullOrEmpty(ProfileManager.Instance.CurrentUser))
             {
                 string path = GetUserPath(aPath, lNameFile);
-                return LoadDataPartialFromFile(path, aManagerId, m_DicDatasUser[aKey]);
+                return LoadDataPartialFromFile(path, aManagerId, m_DicDatasUser[lKey]);
             }
 
             MLog.Warn("ProfileManager: ProfileManager.Instance.CurrentUser == null");
@@ -105,9 +105,9 @@ namespace BelmeZa
         public ESaveResult SaveDataToFile(string aPath, string aNameFile, bool aUserFile)
         {
             string lNameFile = aNameFile + SUFFIX_ADVANCED;
-            string aKey = aPath + lNameFile;
+            string lKey = aPath + lNameFile;
 
-            if (!IdRegistrationExist(aKey, aNameFile, aUserFile))
+            if (!IdRegistrationExist(lKey, aNameFile, aUserFile))
             {
                 return ESaveResult.NoRegistrationForFile;
             }
@@ -115,13 +115,13 @@ namespace BelmeZa
             if (!aUserFile)
             {
                 string path = GetGlobalPath(aPath, lNameFile);
-                return SaveDataToFile(path, m_DicDatasGlobal[aKey]);
+                return SaveDataToFile(path, m_DicDatasGlobal[lKey]);
             }
 
             if (!string.IsNullOrEmpty(ProfileManager.Instance.CurrentUser))
             {
                 string path = GetUserPath(aPath, lNameFile);
-                return SaveDataToFile(path, m_DicDatasUser[aKey]);
+                return SaveDataToFile(path, m_DicDatasUser[lKey]);
             }
 
             MLog.Warn("ProfileManager: ProfileManager.Instance.CurrentUser == null");
@@ -131,8 +131,8 @@ namespace BelmeZa
         public ESaveResult SavePartialFile(string aPath, string aNameFile, string aManagerId, bool aUserFile)
         {
             string lNameFile = aNameFile + SUFFIX_ADVANCED;
-            string aKey = aPath + lNameFile;
-            if (!IdRegistrationExist(aKey, aNameFile, aUserFile))
+            string lKey = aPath + lNameFile;
+            if (!IdRegistrationExist(lKey, aNameFile, aUserFile))
             {
                 return ESaveResult.NoRegistrationForFile;
             }
@@ -140,13 +140,13 @@ namespace BelmeZa
             if (!aUserFile)
             {
                 string path = GetGlobalPath(aPath, lNameFile);
-                return SaveDataPartialFile(path, aManagerId, m_DicDatasGlobal[aKey]);
+                return SaveDataPartialFile(path, aManagerId, m_DicDatasGlobal[lKey]);
             }
 
             if (!string.IsNullOrEmpty(ProfileManager.Instance.CurrentUser))
             {
                 string path = GetUserPath(aPath, lNameFile);
-                return SaveDataPartialFile(path, aManagerId, m_DicDatasUser[aKey]);
+                return SaveDataPartialFile(path, aManagerId, m_DicDatasUser[lKey]);
             }
 
             MLog.Warn("ProfileManager: ProfileManager.Instance.CurrentUser == null");
@@ -165,9 +165,9 @@ namespace BelmeZa
         public void ResetDataFile(string aPath, string aNameFile, bool aUserFile)
         {
             string lNameFile = aNameFile + SUFFIX_ADVANCED;
-            string aKey = aPath + lNameFile;
+            string lKey = aPath + lNameFile;
 
-            if (!IdRegistrationExist(aKey, aNameFile, aUserFile))
+            if (!IdRegistrationExist(lKey, aNameFile, aUserFile))
             {
                 return;
             }
@@ -178,21 +178,21 @@ namespace BelmeZa
             {
                 if (!string.IsNullOrEmpty(ProfileManager.Instance.CurrentUser))
                 {
-                    ResetDataFile(aKey, m_DicDatasUser[aKey]);
+                    ResetDataFile(lKey, m_DicDatasUser[lKey]);
                 }
             }
             else
             {
-                ResetDataFile(aKey, m_DicDatasGlobal[aKey]);
+                ResetDataFile(lKey, m_DicDatasGlobal[lKey]);
             }
         }
 
         public void ResetPartialFile(string aPath, string aNameFile, string aManagerId, bool aUserFile)
         {
             string lNameFile = aNameFile + SUFFIX_ADVANCED;
-            string aKey = aPath + lNameFile;
+            string lKey = aPath + lNameFile;
 
-            if (!IdRegistrationExist(aKey, aNameFile, aUserFile))
+            if (!IdRegistrationExist(lKey, aNameFile, aUserFile))
             {
                 return;
             }
@@ -201,12 +201,12 @@ namespace BelmeZa
             {
                 if (!string.IsNullOrEmpty(ProfileManager.Instance.CurrentUser))
                 {
-                    ResetPartialFile(aKey, aManagerId, m_DicDatasUser[aKey]);
+                    ResetPartialFile(lKey, aManagerId, m_DicDatasUser[lKey]);
                 }
             }
             else
             {
-                ResetPartialFile(aKey, aManagerId, m_DicDatasGlobal[aKey]);
+                ResetPartialFile(lKey, aManagerId, m_DicDatasGlobal[lKey]);
             }
         }
 
