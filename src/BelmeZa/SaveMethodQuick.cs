@@ -34,9 +34,9 @@ namespace BelmeZa
         public ELoadResult LoadDataFromFile(string aNameFile, bool aUserFile = false)
         {
             string lNameFile = aNameFile + SUFFIX_QUICK;
-            string aKey = PATH_FOLDER_BASE + lNameFile;
+            string lKey = PATH_FOLDER_BASE + lNameFile;
 
-            if (!IdRegistrationExist(aKey, aNameFile, aUserFile))
+            if (!IdRegistrationExist(lKey, aNameFile, aUserFile))
             {
                 return ELoadResult.NoRegistrationForFile;
             }
@@ -46,12 +46,12 @@ namespace BelmeZa
                 // Passing "/" as the base makes GetGlobalPath leave the folder out, giving
                 // Persistent + "/Options_Qu" + extension.
                 string path = GetGlobalPath(PATH_FOLDER_BASE, lNameFile);
-                return LoadDataFromFile(path, m_DicDatasGlobal[aKey]);
+                return LoadDataFromFile(path, m_DicDatasGlobal[lKey]);
             }
             else if (!string.IsNullOrEmpty(ProfileManager.Instance.CurrentUser))
             {
                 string path = GetUserPath(PATH_FOLDER_BASE, lNameFile);
-                return LoadDataFromFile(path, m_DicDatasUser[aKey]);
+                return LoadDataFromFile(path, m_DicDatasUser[lKey]);
             }
 
             MLog.Warn("ProfileManager: ProfileManager.Instance.CurrentUser == null");
@@ -68,9 +68,9 @@ namespace BelmeZa
         public ESaveResult SaveDataToFile(string aNameFile, bool aUserFile = false)
         {
             string lNameFile = aNameFile + SUFFIX_QUICK;
-            string aKey = PATH_FOLDER_BASE + lNameFile;
+            string lKey = PATH_FOLDER_BASE + lNameFile;
 
-            if (!IdRegistrationExist(aKey, aNameFile, aUserFile))
+            if (!IdRegistrationExist(lKey, aNameFile, aUserFile))
             {
                 return ESaveResult.NoRegistrationForFile;
             }
@@ -78,13 +78,13 @@ namespace BelmeZa
             if (!aUserFile)
             {
                 string path = GetGlobalPath(PATH_FOLDER_BASE, lNameFile);
-                return SaveDataToFile(path, m_DicDatasGlobal[aKey]);
+                return SaveDataToFile(path, m_DicDatasGlobal[lKey]);
             }
 
             if (!string.IsNullOrEmpty(ProfileManager.Instance.CurrentUser))
             {
                 string path = GetUserPath(PATH_FOLDER_BASE, lNameFile);
-                return SaveDataToFile(path, m_DicDatasUser[aKey]);
+                return SaveDataToFile(path, m_DicDatasUser[lKey]);
             }
 
             MLog.Warn("ProfileManager: ProfileManager.Instance.CurrentUser == null");
@@ -101,9 +101,9 @@ namespace BelmeZa
         public void ResetDataFile(string aNameFile, bool aUserFile)
         {
             string lNameFile = aNameFile + SUFFIX_QUICK;
-            string aKey = PATH_FOLDER_BASE + lNameFile;
+            string lKey = PATH_FOLDER_BASE + lNameFile;
 
-            if (!IdRegistrationExist(aKey, aNameFile, aUserFile))
+            if (!IdRegistrationExist(lKey, aNameFile, aUserFile))
             {
                 return;
             }
@@ -112,12 +112,12 @@ namespace BelmeZa
             {
                 if (!string.IsNullOrEmpty(ProfileManager.Instance.CurrentUser))
                 {
-                    ResetDataFile(aKey, m_DicDatasUser[aKey]);
+                    ResetDataFile(lKey, m_DicDatasUser[lKey]);
                 }
             }
             else
             {
-                ResetDataFile(aKey, m_DicDatasGlobal[aKey]);
+                ResetDataFile(lKey, m_DicDatasGlobal[lKey]);
             }
         }
 
