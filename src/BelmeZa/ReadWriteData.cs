@@ -339,7 +339,7 @@ public class ReadWriteData : ISaveLoadMethods
 		string nNewPath = String.Format(@"{0}/{1}{2}{3}",
 										  Path.GetDirectoryName(aPath),
 										  Path.GetFileNameWithoutExtension(aPath),
-										  @"CopySave",
+										  ProfileManager.EXTENSION_COPY_SAVE,
 										  ProfileManager.Instance.m_ExtensionFile);
 
 		// we duplicate file for security copy reasons
