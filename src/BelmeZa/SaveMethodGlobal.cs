@@ -319,10 +319,10 @@ namespace BelmeZa
             // "Hero" give PersistentUser + user + "/Scene/Hero" + extension.
             if (aPath == "/")
             {
-                return (ProfileManager.Instance.PersistentUser + "@CurUser/" + aNameFile + ProfileManager.Instance.m_ExtensionFile).Replace("@CurUser", ProfileManager.Instance.CurrentUser);
+                return (ProfileManager.Instance.PersistentUser + ProfileManager.REPERTORY_USER + "/" + aNameFile + ProfileManager.Instance.m_ExtensionFile).Replace(ProfileManager.REPERTORY_USER, ProfileManager.Instance.CurrentUser);
             }
 
-            return (ProfileManager.Instance.PersistentUser + "@CurUser/" + aPath + aNameFile + ProfileManager.Instance.m_ExtensionFile).Replace("@CurUser", ProfileManager.Instance.CurrentUser);
+            return (ProfileManager.Instance.PersistentUser + ProfileManager.REPERTORY_USER + "/" + aPath + aNameFile + ProfileManager.Instance.m_ExtensionFile).Replace(ProfileManager.REPERTORY_USER, ProfileManager.Instance.CurrentUser);
         }
 
         protected string GetGlobalPath(string aPath, string aNameFile)
