@@ -75,9 +75,9 @@ namespace BelmeZa
 		{
 			// Only pairs present in both lists are kept, so with 3 resolutions and 2 atlases the
 			// third resolution has no entry. A duplicate resolution makes Add throw.
-			int num = Mathf.Min(m_Resolutions.Count, m_AtlasDatas.Count);
-			m_AtlasByRes = new Dictionary<T, RData>(num);
-			for (int i = 0; i < num; i++)
+			int count = Mathf.Min(m_Resolutions.Count, m_AtlasDatas.Count);
+			m_AtlasByRes = new Dictionary<T, RData>(count);
+			for (int i = 0; i < count; i++)
 			{
 				m_AtlasByRes.Add(m_Resolutions[i], m_AtlasDatas[i]);
 			}
