@@ -14,7 +14,7 @@ namespace BelmeZa
 
 		public AtlasGenerationState m_State;
 
-		public int m_PixelUnits = 100;
+		public int m_PixelUnits = DEFAULT_PIXEL_PER_UNIT;
 
 		public string m_AtlasConfig = string.Empty;
 
