@@ -46,7 +46,7 @@ namespace BelmeZa
         /// </summary>
         public UGUITransitionState transition { get { return Enum.Parse(typeof(UGUITransitionState), base.transition.ToString()).IsNullExt() ? UGUITransitionState.None : (UGUITransitionState)Enum.Parse(typeof(UGUITransitionState), base.transition.ToString()); } }
         bool ISpriteSelectableOverride.interactable { get { return base.interactable; } }
-        public IAtlasIgloo GetAtlas { get { return (IAtlasIgloo)Atlas; } }
+        public IAtlasIgloo GetAtlas { get { return Atlas; } }
         public string HighlightSpriteName { get { return m_HighlightSpriteName; } set { if (m_HighlightSpriteName != value) { m_HighlightSpriteName = value; UpdateSelectionStateSprite(); } } }
         public string PressedSpriteName { get { return m_PressedSpriteName; } set { if (m_PressedSpriteName != value) { m_PressedSpriteName = value; UpdateSelectionStateSprite(); } } }
         public string DisabledSpriteName { get { return m_DisabledSpriteName; } set { if (m_DisabledSpriteName != value) { m_DisabledSpriteName = value; UpdateSelectionStateSprite(); } } }
