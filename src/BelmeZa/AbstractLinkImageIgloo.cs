@@ -168,8 +168,7 @@ namespace BelmeZa
 
         private void UpdateStateSprite(int aState, bool aInstant)
         {
-            var transitionType = (UGUISelectionState)aState;
-            DoStateTransition(transitionType, aInstant);
+            DoStateTransition((UGUISelectionState)aState, aInstant);
         }
 
         /// <summary>
