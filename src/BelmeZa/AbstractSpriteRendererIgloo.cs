@@ -188,8 +188,7 @@ namespace BelmeZa
         /// </summary>
         private void CalculatePivotFromAlignment(SpriteAlignment aAlignment, ref Vector2 aPivot)
         {
-            SpriteAlignment spriteAlignment = aAlignment;
-            switch (spriteAlignment)
+            switch (aAlignment)
             {
                 case SpriteAlignment.TopLeft:
                     {
