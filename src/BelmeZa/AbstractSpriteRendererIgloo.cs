@@ -253,12 +253,12 @@ namespace BelmeZa
                 return;
             }
             Sprite = aSprite;
-            SpriteRenderer component = GetComponent<SpriteRenderer>();
-            if (component.IsNullExt())
+            SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
+            if (spriteRenderer.IsNullExt())
             {
                 return;
             }
-            component.sprite = aSprite;
+            spriteRenderer.sprite = aSprite;
         }
 
         #endregion
