@@ -299,7 +299,7 @@ namespace BelmeZa
             {
                 if (!this.IsInteractable())
                 {
-                    return 3;
+                    return (int)UGUISelectionState.Disabled;
                 }
                 return (int)currentSelectionState;
             }
