@@ -174,12 +174,12 @@ namespace BelmeZa
         {
             get
             {
-                object obj = System.Enum.Parse(typeof(UGUITransitionState), base.transition.ToString());
-                if (obj.IsNullExt())
+                object parsedTransition = System.Enum.Parse(typeof(UGUITransitionState), base.transition.ToString());
+                if (parsedTransition.IsNullExt())
                 {
                     return UGUITransitionState.None;
                 }
-                return (UGUITransitionState)obj;
+                return (UGUITransitionState)parsedTransition;
             }
         }
 
