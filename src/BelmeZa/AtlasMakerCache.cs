@@ -138,19 +138,19 @@ namespace BelmeZa
 		{
 			// Releasing drops one use per handle; a handle whose count then reaches zero unloads
 			// its texture.
-			foreach (AtlasMakerCacheTextureHandle value in s_TextureHandles.Values)
+			foreach (AtlasMakerCacheTextureHandle textureHandle in s_TextureHandles.Values)
 			{
-				value.Release();
+				textureHandle.Release();
 			}
 			s_TextureHandles.Clear();
-			foreach (ICacheSpriteHandleStorage value2 in s_SpriteVariationHandles.Values)
+			foreach (ICacheSpriteHandleStorage spriteStorage in s_SpriteVariationHandles.Values)
 			{
-				value2.ReleaseAll();
+				spriteStorage.ReleaseAll();
 			}
 			s_SpriteVariationHandles.Clear();
-			foreach (ICacheSpriteHandleStorage value3 in s_SpriteRendererVariationHandles.Values)
+			foreach (ICacheSpriteHandleStorage spriteRendererStorage in s_SpriteRendererVariationHandles.Values)
 			{
-				value3.ReleaseAll();
+				spriteRendererStorage.ReleaseAll();
 			}
 			s_SpriteRendererVariationHandles.Clear();
 		}
