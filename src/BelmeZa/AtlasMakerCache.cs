@@ -159,25 +159,25 @@ namespace BelmeZa
 		{
 			// The storage kind is decided by the SpriteData that first creates the entry; later
 			// border changes do not change it.
-			Type aHandleStorageType = (aSpriteData.HasBorder ? typeof(WithBorderSpriteStorage) : typeof(NoBorderSpriteStorage));
-			ICacheSpriteHandleStorage aHandleStorage;
-			AbstractAtlasMakerCacheHandle<Sprite> abstractAtlasMakerCacheHandle = TryFindSpriteHandle(aHandleStorageType, s_SpriteVariationHandles, aSpriteData, aHorizontalFlip, aVerticalFlip, Vector2.zero, out aHandleStorage);
+			Type handleStorageType = (aSpriteData.HasBorder ? typeof(WithBorderSpriteStorage) : typeof(NoBorderSpriteStorage));
+			ICacheSpriteHandleStorage handleStorage;
+			AbstractAtlasMakerCacheHandle<Sprite> abstractAtlasMakerCacheHandle = TryFindSpriteHandle(handleStorageType, s_SpriteVariationHandles, aSpriteData, aHorizontalFlip, aVerticalFlip, Vector2.zero, out handleStorage);
 			if (abstractAtlasMakerCacheHandle == null)
 			{
 				abstractAtlasMakerCacheHandle = new AtlasMakerCacheSpriteHandle(aSpriteData, aTexture, aPixelPerUnit, aHorizontalFlip, aVerticalFlip);
-				aHandleStorage.Add(abstractAtlasMakerCacheHandle);
+				handleStorage.Add(abstractAtlasMakerCacheHandle);
 			}
 			return (AtlasMakerCacheSpriteHandle)abstractAtlasMakerCacheHandle;
 		}
 
 		private static AbstractAtlasMakerCacheHandle<Sprite> FindOrCreateSpriteHandle(SpriteData aSpriteData, Texture2D aTexture, float aPixelPerUnit, Vector2 aPivotOverride)
 		{
-			ICacheSpriteHandleStorage aHandleStorage;
-			AbstractAtlasMakerCacheHandle<Sprite> abstractAtlasMakerCacheHandle = TryFindSpriteHandle<PivotOverrideSpriteStorage>(s_SpriteRendererVariationHandles, aSpriteData, false, false, aPivotOverride, out aHandleStorage);
+			ICacheSpriteHandleStorage handleStorage;
+			AbstractAtlasMakerCacheHandle<Sprite> abstractAtlasMakerCacheHandle = TryFindSpriteHandle<PivotOverrideSpriteStorage>(s_SpriteRendererVariationHandles, aSpriteData, false, false, aPivotOverride, out handleStorage);
 			if (abstractAtlasMakerCacheHandle == null)
 			{
 				abstractAtlasMakerCacheHandle = new SpriteRendererCacheSpriteHandle(aSpriteData, aTexture, aPixelPerUnit, aPivotOverride);
-				aHandleStorage.Add(abstractAtlasMakerCacheHandle);
+				handleStorage.Add(abstractAtlasMakerCacheHandle);
 			}
 			return abstractAtlasMakerCacheHandle;
 		}
