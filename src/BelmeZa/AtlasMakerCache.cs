@@ -211,15 +211,15 @@ namespace BelmeZa
 		{
 			StringBuilder stringBuilder = new StringBuilder();
 			stringBuilder.AppendLine();
-			foreach (KeyValuePair<SpriteData, ICacheSpriteHandleStorage> s_SpriteVariationHandle in s_SpriteVariationHandles)
+			foreach (KeyValuePair<SpriteData, ICacheSpriteHandleStorage> spriteVariationEntry in s_SpriteVariationHandles)
 			{
-				stringBuilder.AppendFormat("'{0}' ({1})\n", s_SpriteVariationHandle.Key.m_Name, s_SpriteVariationHandle.Value.GetType().Name);
-				s_SpriteVariationHandle.Value.DebugPrintInfos(stringBuilder);
+				stringBuilder.AppendFormat("'{0}' ({1})\n", spriteVariationEntry.Key.m_Name, spriteVariationEntry.Value.GetType().Name);
+				spriteVariationEntry.Value.DebugPrintInfos(stringBuilder);
 			}
-			foreach (KeyValuePair<SpriteData, ICacheSpriteHandleStorage> s_SpriteRendererVariationHandle in s_SpriteRendererVariationHandles)
+			foreach (KeyValuePair<SpriteData, ICacheSpriteHandleStorage> spriteRendererVariationEntry in s_SpriteRendererVariationHandles)
 			{
-				stringBuilder.AppendFormat("'{0}' ({1})\n", s_SpriteRendererVariationHandle.Key.m_Name, s_SpriteRendererVariationHandle.Value.GetType().Name);
-				s_SpriteRendererVariationHandle.Value.DebugPrintInfos(stringBuilder);
+				stringBuilder.AppendFormat("'{0}' ({1})\n", spriteRendererVariationEntry.Key.m_Name, spriteRendererVariationEntry.Value.GetType().Name);
+				spriteRendererVariationEntry.Value.DebugPrintInfos(stringBuilder);
 			}
 			m_Logger.Debug(stringBuilder.ToString());
 		}
