@@ -98,7 +98,7 @@ namespace BelmeZa
 			get
 			{
 				// Order is left, bottom, right, top, matching Unity's sprite border layout.
-				return new Vector4((float)m_BorderLeft, m_BorderBottom, m_BorderRight, m_BorderTop);
+				return new Vector4(m_BorderLeft, m_BorderBottom, m_BorderRight, m_BorderTop);
 			}
 		}
 
@@ -161,10 +161,10 @@ namespace BelmeZa
 		/// </summary>
 		public void CopyBorderFrom(SpriteData aSpriteData, float aRatio)
 		{
-			m_BorderLeft = Mathf.RoundToInt((float)aSpriteData.m_BorderLeft * aRatio);
-			m_BorderRight = Mathf.RoundToInt((float)aSpriteData.m_BorderRight * aRatio);
-			m_BorderTop = Mathf.RoundToInt((float)aSpriteData.m_BorderTop * aRatio);
-			m_BorderBottom = Mathf.RoundToInt((float)aSpriteData.m_BorderBottom * aRatio);
+			m_BorderLeft = Mathf.RoundToInt(aSpriteData.m_BorderLeft * aRatio);
+			m_BorderRight = Mathf.RoundToInt(aSpriteData.m_BorderRight * aRatio);
+			m_BorderTop = Mathf.RoundToInt(aSpriteData.m_BorderTop * aRatio);
+			m_BorderBottom = Mathf.RoundToInt(aSpriteData.m_BorderBottom * aRatio);
 		}
 
 		public bool IsEqual(SpriteData aSpriteData)
