@@ -39,9 +39,9 @@ namespace BelmeZa
 		{
 			// Load runs before the loader is returned, so a caller cannot subscribe to
 			// LoadComplete beforehand.
-			var sls = new SpriteStateLoader(aSpriteStateData, aTexture, aPixelPerUnit, aHorizontalFlip, aVerticalFlip);
-			sls.Load();
-			return sls;
+			var loader = new SpriteStateLoader(aSpriteStateData, aTexture, aPixelPerUnit, aHorizontalFlip, aVerticalFlip);
+			loader.Load();
+			return loader;
 		}
 		
 		/// <summary>
